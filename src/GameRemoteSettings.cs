@@ -1,0 +1,8 @@
+using LorvaTor;
+
+/// <summary>
+/// Adds nothing. All behaviour comes from GameRemoteSettingsBase.
+/// </summary>
+public class GameRemoteSettings : GameRemoteSettingsBase
+{
+}

@@ -1,0 +1,8 @@
+using LorvaTor;
+
+/// <summary>
+/// Adds nothing; all behaviour comes from MenuManagerBase.
+/// </summary>
+public class MenuManager : MenuManagerBase
+{
+}
