@@ -2,6 +2,7 @@ using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using Sirenix.Utilities;
 using UnityEngine;
+using LorvaTor;
 
 /// <summary>
 /// Stored as a Resources asset so the GlobalConfig instance can be loaded at runtime as well as in

@@ -64,3 +64,10 @@ public abstract class UnitySerializedDictionary<TKey, TValue> : Dictionary<TKey,
 
     }
 }
+
+/// <summary>
+/// Adds nothing. All behaviour comes from PoolManagerBase.
+/// </summary>
+public class PoolManager : PoolManagerBase
+{
+}

@@ -161,7 +161,7 @@ namespace LorvaTor
         {
             // Deletes only the file on disk. The static cache and the loaded data stay in memory,
             // so a later Save writes them back.
-            File.Delete(string.Format("{0}\\{1}", Application.persistentDataPath, s_FileName));
+            File.Delete(Path.Combine(Application.persistentDataPath, s_FileName));
         }
 
 

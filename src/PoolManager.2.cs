@@ -1,8 +1,0 @@
-using LorvaTor;
-
-/// <summary>
-/// Adds nothing. All behaviour comes from PoolManagerBase.
-/// </summary>
-public class PoolManager : PoolManagerBase
-{
-}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing; all behaviour comes from StorageManagerBase.
+/// </summary>
+public class StorageManager : LorvaTor.StorageManagerBase
+{
+}
