@@ -70,7 +70,7 @@ public static class GameScenes
         managers.WWWHelper = go.AddComponent<WWWHelper>();
 
         LevelManager level = global.Level;
-        level.LevelsConfig.Add(new LevelConfig { PassThroughRequired = 3, ThirdBallAt = 1, FourthBallAt = 2 });
+        level.LevelsConfig.Add(new LevelConfig { PassThroughRequired = 3, ThirdBallAt = 2, FourthBallAt = 4 });
         level.LevelsConfig.Add(new LevelConfig { PassThroughRequired = 6, ThirdBallAt = 2, FourthBallAt = 4 });
         level.LevelsConfig.Add(new LevelConfig { PassThroughRequired = 9, ThirdBallAt = 3, FourthBallAt = 6 });
         level.TimeScalePerBalls.AddRange(new[] { 1f, 1.1f, 1.2f });
@@ -135,6 +135,7 @@ public static class GameScenes
         PlatformsManager manager = board.AddComponent<PlatformsManager>();
         manager.AngleBetweenPlatforms = 45;
         manager.RotatePlatform = true;
+        manager.BallsFrameDelay = 110;
 
         GameObject blackHole = new GameObject("Black Hole");
         blackHole.transform.position = new Vector3(0, -0.5f, 0);
@@ -151,11 +152,11 @@ public static class GameScenes
         manager.MiddleSection = bridge.transform;
 
         Mesh spline = new Mesh();
-        Vector3[] points = new Vector3[17];
+        Vector3[] points = new Vector3[33];
         for (int i = 0; i < points.Length; i++)
         {
-            float z = -2 + i * 0.25f;
-            points[i] = new Vector3(0, 0.25f * z * z, z);
+            float z = -4 + i * 0.25f;
+            points[i] = new Vector3(0, z * z / 16, z);
         }
         spline.vertices = points;
 
@@ -171,13 +172,14 @@ public static class GameScenes
             foreach (float side in new[] { -1f, 1f })
             {
                 BoxCollider track = Child(platformObject, "Track").AddComponent<BoxCollider>();
-                track.center = new Vector3(0, -0.2f, side * 1.25f);
-                track.size = new Vector3(0.3f, 0.2f, 1.5f);
+                track.center = new Vector3(0, -0.2f, side * 2.35f);
+                track.size = new Vector3(0.3f, 0.2f, 3.7f);
             }
 
             GameObject ballObject = Child(platformObject, "Ball " + i);
             BallBehaviour ball = ballObject.AddComponent<BallBehaviour>();
-            ball.m_BallMaxSpeed = 0.08f;
+            ball.m_BallMaxSpeed = 0.05f;
+            ball.Gravity = -0.015f;
             ball.PlatformBehaviour = platform;
             ball.Collider = Child(ballObject, "Collider");
             ball.Trigger = Child(ballObject, "Trigger");

@@ -2,14 +2,12 @@ using System;
 
 /// <summary>
 /// Script execution order of a behaviour class, as set in the project settings: lower runs first.
+/// Subclasses take the order of their nearest base that has one.
 /// </summary>
 [AttributeUsage(AttributeTargets.Class)]
-public class ExecutionOrderAttribute : Attribute
+public class ExecutionOrderAttribute : UnityEngine.DefaultExecutionOrder
 {
-    public readonly int Order;
-
-    public ExecutionOrderAttribute(int i_Order)
+    public ExecutionOrderAttribute(int i_Order) : base(i_Order)
     {
-        Order = i_Order;
     }
 }

@@ -92,8 +92,9 @@ namespace LorvaTor
             }
             
            // Tweens are killed first so none keep driving objects from the scene about to be
-           // unloaded.
+           // unloaded. Time scale is restored, as in a soft restart, since a paused game has it at 0.
            DOTween.KillAll(false);
+           Time.timeScale = 1.0f;
             // Unload and load both run as coroutines started one after the other, so their steps
             // interleave across frames rather than strictly finishing the unload first.
             UnLoadMainScene();

@@ -44,14 +44,23 @@ namespace LorvaTor
             OnInit_AppLaunch();
         }
 
+        /// <summary>
+        /// The updates start with the core loop, once Init has been sent.
+        /// </summary>
         private void Update()
         {
-            OnUpdate_Update();
+            if (IsInit)
+            {
+                OnUpdate_Update();
+            }
         }
 
         private void FixedUpdate()
         {
-            OnFixedUpdate_Update();
+            if (IsInit)
+            {
+                OnFixedUpdate_Update();
+            }
         }
 
         #endregion

@@ -25,6 +25,7 @@ namespace UnityEngine
         internal static readonly List<InvokeCall> s_Invokes = new List<InvokeCall>();
         internal static readonly Dictionary<string, Object> s_Resources = new Dictionary<string, Object>();
         internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+        static readonly Dictionary<Type, int> s_Orders = new Dictionary<Type, int>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static double s_Time, s_UnscaledTime;
         static double s_FixedAccumulator;
@@ -62,6 +63,7 @@ namespace UnityEngine
             SceneManager.Clear();
             Physics.Clear();
             RemoteSettings.Clear();
+            Random.Reseed();
             Resetting?.Invoke();
         }
 
@@ -76,7 +78,18 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(asset.name))
                 asset.name = name;
+            GameObject prefab = asset as GameObject ?? (asset as Component)?.gameObject;
+            if (prefab != null)
+                prefab.m_Scene = null; // a prefab asset belongs to no scene
             s_Resources[name] = asset;
+        }
+
+        /// <summary>The device sends the app to the background (true) or back (false): OnApplicationPause to every behaviour.</summary>
+        public static void SendApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour b in Behaviours())
+                if (!b.m_Destroyed)
+                    Send(b, "OnApplicationPause", typeof(bool), paused);
         }
 
         /// <summary>Input.GetKeyDown(key) is true during the next Frame only.</summary>
@@ -164,9 +177,17 @@ namespace UnityEngine
             }
         }
 
-        static MonoBehaviour[] Behaviours()
+        /// <summary>Every behaviour, by script execution order, then in creation order.</summary>
+        internal static MonoBehaviour[] Behaviours()
         {
-            return s_All.OfType<MonoBehaviour>().ToArray();
+            return s_All.OfType<MonoBehaviour>().OrderBy(b => ExecutionOrder(b.GetType())).ToArray();
+        }
+
+        static int ExecutionOrder(Type type)
+        {
+            if (!s_Orders.TryGetValue(type, out int order))
+                s_Orders[type] = order = type.GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0;
+            return order;
         }
 
         static void SendToLive(string message)
@@ -234,15 +255,15 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>OnDisable if OnEnable was sent; its coroutines and invokes stop.</summary>
+        /// <summary>OnDisable if OnEnable was sent; coroutines stop when the object is deactivated (not when only the behaviour is disabled).</summary>
         internal static void Deactivate(MonoBehaviour b)
         {
             if (!b.m_EnableSent)
                 return;
             b.m_EnableSent = false;
             Send(b, "OnDisable");
-            b.StopAllCoroutines();
-            b.CancelInvoke();
+            if (!b.gameObject.activeInHierarchy)
+                b.StopAllCoroutines();
         }
 
         /// <summary>After a change of active state: every behaviour below t follows its object's activeInHierarchy.</summary>
@@ -398,7 +419,7 @@ namespace UnityEngine
         /// <summary>Sends OnApplicationQuit to every behaviour, then the host loop ends (EngineHost.HasQuit).</summary>
         public static void Quit()
         {
-            foreach (MonoBehaviour b in EngineHost.s_All.OfType<MonoBehaviour>().ToArray())
+            foreach (MonoBehaviour b in EngineHost.Behaviours())
                 if (!b.m_Destroyed)
                     EngineHost.Send(b, "OnApplicationQuit");
             EngineHost.HasQuit = true;

@@ -218,9 +218,10 @@ namespace UnityEngine
     /// <summary>Unity's random generator; seedable with InitState.</summary>
     public static class Random
     {
-        static System.Random s_Rng = new System.Random();
+        static System.Random s_Rng = new System.Random(0);
 
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
+        /// <summary>Each reset of the engine starts the same sequence, so a scripted run plays the same way every time.</summary>
+        internal static void Reseed() { s_Rng = new System.Random(0); }
         public static float value => (float)s_Rng.NextDouble();
         public static float Range(float min, float max) { return min + (max - min) * (float)s_Rng.NextDouble(); }
         public static int Range(int min, int max) { return min < max ? s_Rng.Next(min, max) : min; }

@@ -9,6 +9,15 @@ namespace UnityEngine
 {
     public sealed class SerializeField : Attribute { }
 
+    /// <summary>Script execution order of a behaviour class (or of its nearest base that has one): lower runs first.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class DefaultExecutionOrder : Attribute
+    {
+        public int order { get; }
+
+        public DefaultExecutionOrder(int order) { this.order = order; }
+    }
+
     public sealed class HideInInspector : Attribute { }
 
     public sealed class HeaderAttribute : Attribute
