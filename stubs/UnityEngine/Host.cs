@@ -38,9 +38,12 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> AllGameObjects => s_All.OfType<GameObject>().Where(g => !g.m_Destroyed).ToArray();
 
-        /// <summary>Destroys every object and asset, forgets scenes, resources and pending work, and restores the defaults.</summary>
+        /// <summary>Destroys every object (with OnDisable and OnDestroy) and asset, forgets scenes, resources and pending work, and restores the defaults.</summary>
         public static void Reset()
         {
+            // Torn down as on quitting: every object gets OnDisable and OnDestroy.
+            foreach (GameObject go in s_All.OfType<GameObject>().Where(g => !g.m_Destroyed && g.transform.m_Parent is null).ToArray())
+                Guard(() => DestroyNow(go));
             foreach (Object o in s_All)
                 o.m_Destroyed = true;
             s_All.Clear();
