@@ -166,7 +166,6 @@ public class GameManager : GameManagerBase
         // once.
         if (AdsMediationManager.IsRewardVideoLoaded())
         {
-            MenuManager.OpenMenuScreen("Screen_Continue3");
             LevelManager.OnGame_Pause();
         }
         else

@@ -27,7 +27,11 @@ public abstract class GameTest : IDisposable
     /// </summary>
     protected void Launch(float i_Seconds = 1)
     {
-        typeof(StorageManagerBase).GetField("s_file", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
+        typeof(StorageManagerBase).GetField("s_file", flags).SetValue(null, null);
+        typeof(Singleton<LifeCycleManager>).GetField("applicationIsQuitting", flags).SetValue(null, false);
+        typeof(Singleton<Managers>).GetField("applicationIsQuitting", flags).SetValue(null, false);
+        ((System.Collections.Generic.Queue<Action>)typeof(DoOnMainThread).GetField("s_Actions", flags).GetValue(null)).Clear();
         RemoteSettingsManager.s_WasLastUpdatedFromServer = false;
         Player.Launch(SaveFolder);
         Wait(i_Seconds);

@@ -1,4 +1,4 @@
-// Stand-in for the Heyzap ads SDK (Heyzap): ads that fetch in a second once started, show at once and report to listeners.
+// Stand-in for the Heyzap ads SDK (Heyzap): ads that fetch in two seconds once started, show at once and report to listeners.
 using UnityEngine;
 
 namespace Heyzap
@@ -53,7 +53,7 @@ namespace Heyzap
         }
     }
 
-    /// <summary>One full-screen ad type: a fetch counts down a second of unscaled time, then the ad is available.</summary>
+    /// <summary>One full-screen ad type: a fetch counts down two seconds of unscaled time, then the ad is available.</summary>
     internal class AdSlot
     {
         private static HeyzapDriver s_Driver;
@@ -88,7 +88,7 @@ namespace Heyzap
                 Object.DontDestroyOnLoad(host);
                 s_Driver = host.AddComponent<HeyzapDriver>();
             }
-            m_FetchLeft = 1;
+            m_FetchLeft = 2;
         }
 
         internal void Tick(float i_Dt)

@@ -1,0 +1,153 @@
+// The rules that jobs 3-6 and 21 of jobs.md rest on: continues, the interstitial counter, level configs past the last,
+// the quit-menu pause, the bridge's platform index, score and high score, level completion.
+using LorvaTor;
+using UnityEngine;
+using Xunit;
+
+public class GameRulesTests : GameTest
+{
+    private static bool BridgeOn(int i_Platform)
+    {
+        float angle = Vector3.Angle(Board.MiddleSection.forward, Board.Platforms[i_Platform].transform.forward);
+        return angle < 1 || angle > 179;
+    }
+
+    // Jobs 5 and 6: a continue counts only from GamePreOver; with no continues left a game over ends the attempt.
+    [Fact]
+    public void Continue_CountsOnlyFromPreOver()
+    {
+        Launch(13);
+        Tap("Play Button");
+        Game.OnGame_Continue();
+        Assert.Equal(0, Game.CurrContinuesAmount);
+
+        Game.OnGame_OnGamePreOver();
+        Assert.Equal(0, Time.timeScale);
+        Game.OnGame_Continue();
+        Assert.Equal(1, Game.CurrContinuesAmount);
+        Assert.Equal(eGameState.Playing, Game.GameState);
+        Assert.Equal(1, Time.timeScale);
+
+        Game.OnGame_OnGameOver();
+        Assert.Equal(1, Data.SessionAttempts);
+        Assert.Equal(eGameState.Idle, Game.GameState);
+    }
+
+    // Job 5: an interstitial every Nth ended attempt (the remote counter); a counter of 0 never shows one.
+    [Fact]
+    public void Interstitial_EveryNthAttempt()
+    {
+        Launch(0);
+        RemoteSettings.ServerValues["IsInterstitialEnabled"] = true;
+        RemoteSettings.ServerValues["InterstitialGameOverCounter"] = 2;
+        Wait(12);
+
+        Assert.Equal(0, AttemptEnds());
+        Assert.Equal(1, AttemptEnds());
+        Assert.Equal(1, AttemptEnds());
+        Assert.Equal(2, AttemptEnds());
+
+        RemoteSettings.ServerValues["InterstitialGameOverCounter"] = 0;
+        RemoteSettings.ForceUpdate();
+        Assert.Equal(2, AttemptEnds());
+        Assert.Equal(2, AttemptEnds());
+        Assert.Equal(6, Data.SessionAttempts);
+    }
+
+    private static int AttemptEnds()
+    {
+        Game.CurrContinuesAmount = Game.MaxContinuesAmount;
+        Game.OnGame_OnGameOver();
+        Wait(1.1f);
+        return Heyzap.HZInterstitialAd.ShowCount;
+    }
+
+    // Jobs 4 and 21: a level past the last configured one plays with the last config.
+    [Fact]
+    public void LevelPastTheLast_UsesTheLastConfig()
+    {
+        Launch();
+        Level.SelectLevel(7);
+        Tap("Play Button");
+        Assert.Equal("9", Text("Passthroughs"));
+        Assert.Equal("8", Text("Previous Level"));
+    }
+
+    // Job 11's pause rules, as play uses them: the quit menu pauses only from Playing and its close resumes only its
+    // own pause.
+    [Fact]
+    public void QuitMenu_PausesPlayAndResumesOnlyItsOwnPause()
+    {
+        Launch();
+        Game.OnQuitMenuOpen();
+        Assert.Equal(eGameState.Idle, Game.GameState);
+
+        Tap("Play Button");
+        Game.OnQuitMenuOpen();
+        Assert.Equal(eGameState.QuitMenuOpened, Game.GameState);
+        Assert.Equal(0, Time.timeScale);
+        Game.OnQuitMenuClose();
+        Assert.Equal(eGameState.Playing, Game.GameState);
+        Assert.Equal(1, Time.timeScale);
+
+        Tap("Pause Button");
+        Game.OnQuitMenuClose();
+        Assert.Equal(eGameState.Paused, Game.GameState);
+        Assert.Equal(0, Time.timeScale);
+    }
+
+    // Job 3: the bridge steps down to the next active platform, skipping inactive ones and wrapping below 0 to the
+    // last; a first platform past the count wraps into range.
+    [Fact]
+    public void Bridge_SkipsInactivePlatformsAndWraps()
+    {
+        Launch();
+        Board.RotateMiddle();
+        Wait(0.3f);
+        Assert.True(BridgeOn(0));
+        Board.RotateMiddle();
+        Wait(0.3f);
+        Assert.True(BridgeOn(2));
+
+        Board.Platforms[3].SetState(true, true);
+        Wait(0.6f);
+        Board.RotateMiddle();
+        Wait(0.3f);
+        Board.RotateMiddle();
+        Wait(0.3f);
+        Assert.True(BridgeOn(3));
+
+        Board.FirstPlatform = 6;
+        Board.DeactivateAllPlatforms();
+        Assert.True(BridgeOn(2));
+    }
+
+    // Job 21: the score raises the high score and never lowers it.
+    [Fact]
+    public void Score_RaisesHighScoreOnly()
+    {
+        Launch();
+        Level.Score = 3;
+        Assert.Equal(3, Data.HighScore);
+        Level.Score = 1;
+        Assert.Equal(1, Data.CurrentScore);
+        Assert.Equal(3, Data.HighScore);
+    }
+
+    // Job 4: the level completes only when the passes reach PassThroughRequired exactly.
+    [Fact]
+    public void BallPassed_CompletesAtTheRequiredCountOnly()
+    {
+        Launch();
+        Level.CurrPassThrough = 3;
+        Game.BallPassed();
+        Assert.Equal(0, Level.CurrentLevel);
+
+        Level.CurrPassThrough = 1;
+        Game.BallPassed();
+        Assert.Equal(0, Level.CurrentLevel);
+        Game.BallPassed();
+        Assert.Equal(1, Level.CurrentLevel);
+        Assert.Equal(0, Level.CurrPassThrough);
+    }
+}
