@@ -83,7 +83,6 @@ namespace UnityEngine
 
         public void CancelInvoke() { EngineHost.s_Invokes.RemoveAll(i => i.Owner == this); }
         public void CancelInvoke(string methodName) { EngineHost.s_Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName); }
-        public bool IsInvoking(string methodName) { return EngineHost.s_Invokes.Any(i => i.Owner == this && i.Method == methodName); }
     }
 
     public class YieldInstruction { }

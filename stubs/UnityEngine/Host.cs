@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
         static readonly Dictionary<Type, int> s_Orders = new Dictionary<Type, int>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
-        internal static double s_Time, s_UnscaledTime;
+        internal static double s_Time;
         static double s_FixedAccumulator;
         internal static int s_Deferring;
 
@@ -54,7 +54,7 @@ namespace UnityEngine
             s_Keys.Clear();
             s_Deferring = 0;
             HasQuit = false;
-            s_Time = s_UnscaledTime = s_FixedAccumulator = 0;
+            s_Time = s_FixedAccumulator = 0;
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             Time.deltaTime = Time.unscaledDeltaTime = 0f;
@@ -108,7 +108,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = dt;
             float frameDelta = Time.deltaTime = dt * Time.timeScale;
             s_Time += frameDelta;
-            s_UnscaledTime += dt;
 
             foreach (MonoBehaviour b in Behaviours())
                 if (b.m_EnableSent && !b.m_Destroyed)
@@ -388,7 +387,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time => (float)EngineHost.s_Time;
-        public static float unscaledTime => (float)EngineHost.s_UnscaledTime;
         public static int frameCount { get; internal set; }
     }
 

@@ -43,7 +43,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
     }
 
     public class Collision { }

@@ -23,7 +23,6 @@ namespace UnityEngine.SceneManagement
         public string name => m_Data?.name;
         public int buildIndex => m_Data?.buildIndex ?? -1;
         public bool isLoaded => m_Data != null && m_Data.isLoaded;
-        public bool IsValid() { return isLoaded; }
     }
 
     public static class SceneManager
