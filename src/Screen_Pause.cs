@@ -58,6 +58,8 @@ public class Screen_Pause : MenuScreenBase, IStorageEvents
         base.Open();
         // Pick new promoted games on each open, not once at Init.
         shuffleStoreButtons();
+        // A closed screen misses the change notices, so the icon is set from the saved flag.
+        SetImageToggleState();
     }
 
     protected override void OnScreenCloseEnd()

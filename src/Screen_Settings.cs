@@ -27,6 +27,15 @@ public class Screen_Settings : LorvaTor.MenuScreenBase, LorvaTor.IStorageEvents
     }
 
     /// <summary>
+    /// A closed screen misses the change notices, so it shows the saved flags on each open.
+    /// </summary>
+    public override void Open()
+    {
+        base.Open();
+        SetStates();
+    }
+
+    /// <summary>
     /// The click handlers only flip stored flags. The toggle images are updated in
     /// OnStorage_DataValueChanged.
     /// </summary>

@@ -11,7 +11,8 @@ using Xunit;
 
 public class MenuAndStorageTests : GameTest
 {
-    // Job 9: the three settings toggles flip music, SFX and vibration, their icons follow, and the flags are saved.
+    // Job 9: the three settings toggles flip music, SFX and vibration, their icons follow (also for a change made while
+    // the screen was closed), and the flags are saved.
     [Fact]
     public void SettingsToggles_FlipShowAndSaveTheFlags()
     {
@@ -32,6 +33,12 @@ public class MenuAndStorageTests : GameTest
             Assert.False(Object(toggle + " Button Toggle On").activeSelf);
             Assert.True(Object(toggle + " Button Toggle Off").activeSelf);
         }
+        Tap("Close Button");
+        Wait(0.6f);
+        Data.IsMusicMuted = false;
+        Tap("Settings Button");
+        Assert.True(Object("Music Button Toggle On").activeSelf);
+        Data.IsMusicMuted = true;
 
         EngineHost.SendApplicationPause(true);
         Launch();
@@ -91,13 +98,15 @@ public class MenuAndStorageTests : GameTest
         Assert.True(EngineHost.HasQuit);
     }
 
-    // Job 13: a due gift shows CLAIM! with its glow; claiming it (tutorial finished) restarts the countdown and
-    // schedules the three reminders.
+    // Job 13: a due gift shows CLAIM! with its glow, also after the main scene reloads; claiming it (tutorial
+    // finished) restarts the countdown and schedules the three reminders.
     [Fact]
     public void Gift_ClaimRestartsCountdownAndSchedulesReminders()
     {
         Launch();
         Data.IsTutorialFinished = true;
+        Global.Scene.ReloadMainScene();
+        Wait(1);
         Assert.Equal("CLAIM!", Text("Gift Text"));
         Assert.Equal(1f, Find<Image>("Gift Progress").fillAmount);
         Assert.True(Find<Image>("Gift Glow").enabled);

@@ -37,6 +37,8 @@ namespace LorvaTor
         /// </summary>
         public bool IsInit;
 
+        private bool m_IsCoreLoopRunning;
+
         #region Unity Messages
 
         private void Start()
@@ -45,11 +47,11 @@ namespace LorvaTor
         }
 
         /// <summary>
-        /// The updates start with the core loop, once Init has been sent.
+        /// The updates run from the core loop's Start to its End (the main scene's unload).
         /// </summary>
         private void Update()
         {
-            if (IsInit)
+            if (m_IsCoreLoopRunning)
             {
                 OnUpdate_Update();
             }
@@ -57,7 +59,7 @@ namespace LorvaTor
 
         private void FixedUpdate()
         {
-            if (IsInit)
+            if (m_IsCoreLoopRunning)
             {
                 OnFixedUpdate_Update();
             }
@@ -87,9 +89,17 @@ namespace LorvaTor
 
         public void OnCoreLoop_Awake() => ICoreLoopEventsList.ForEach(i => i.OnCoreLoop_Awake());
 
-        public void OnCoreLoop_Start() => ICoreLoopEventsList.ForEach(i => i.OnCoreLoop_Start());
+        public void OnCoreLoop_Start()
+        {
+            ICoreLoopEventsList.ForEach(i => i.OnCoreLoop_Start());
+            m_IsCoreLoopRunning = true;
+        }
 
-        public void OnCoreLoop_End() => ICoreLoopEventsList.ForEach(i => i.OnCoreLoop_End());
+        public void OnCoreLoop_End()
+        {
+            m_IsCoreLoopRunning = false;
+            ICoreLoopEventsList.ForEach(i => i.OnCoreLoop_End());
+        }
 
         public void OnCoreLoop_Reset() => ICoreLoopEventsList.ForEach(i => i.OnCoreLoop_Reset());
 
