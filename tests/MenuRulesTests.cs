@@ -14,7 +14,7 @@ public class MenuRulesTests : GameTest
     private static MessageBox Box => Global.Menu.MenuScreensRefs.MessageBox;
 
     // Job 11 (MenuManagerBase): Escape closes the screen opened last, then the one before; a screen hidden by a core
-    // loop reset no longer counts as open, so Escape asks whether to quit.
+    // loop reset no longer counts as open, so Escape asks whether to quit, and the box hidden by a reset opens again.
     [Fact]
     public void Escape_ClosesLastOpenedScreen_ForgetsScreensHiddenByReset()
     {
@@ -42,6 +42,16 @@ public class MenuRulesTests : GameTest
         Wait(0.6f);
         Assert.True(IsShown(Box));
         Assert.Equal("Do you want to quit?", Text("Message Text"));
+
+        Tap("No Button");
+        Wait(0.6f);
+        Tap("Play Button");
+        Key("Escape");
+        Wait(0.6f);
+        Key("R");
+        Key("Escape");
+        Wait(0.6f);
+        Assert.True(IsShown(Box));
     }
 
     // Job 11 (MessageBox): only active buttons show; a non-closing button runs its callback and leaves the box open;

@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 using Sirenix.OdinInspector;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace LorvaTor
 {
     /// <summary>
     /// Opens menu screens by name, keeps which are open (in opening order) and passes their open and
-    /// close events on to the IMenuEvents listeners; Escape closes the screen opened last, or asks
-    /// whether to quit.
+    /// close events on to the IMenuEvents listeners; Escape works the close control of the screen opened
+    /// last, or asks whether to quit.
     /// </summary>
     public class MenuManagerBase : LifeCycleAttacher, IMenuEvents, IInitializationEvents
     {
@@ -44,7 +45,14 @@ namespace LorvaTor
 
             if (m_OpenScreens.Count > 0)
             {
-                m_OpenScreens[m_OpenScreens.Count - 1].Close();
+                // Does what the screen's own close control does, once the screen takes input; a screen
+                // without one (the continue offer) stays as it is.
+                MenuScreenBase topScreen = m_OpenScreens[m_OpenScreens.Count - 1];
+                Button closeControl = topScreen is MessageBox messageBox ? messageBox.No : topScreen.CloseButton;
+                if (closeControl != null && closeControl.gameObject.activeInHierarchy && topScreen.CanvasGroup.interactable)
+                {
+                    closeControl.onClick.Invoke();
+                }
                 return;
             }
 

@@ -128,6 +128,16 @@ namespace LorvaTor
         }
 
         /// <summary>
+        /// A core-loop reset hides the box without closing it, so it is freed for the next message.
+        /// </summary>
+        public override void OnCoreLoop_Reset()
+        {
+            base.OnCoreLoop_Reset();
+            m_IsAvailable = true;
+            m_isAnimating = false;
+        }
+
+        /// <summary>
         /// This initializes all required parameters needet to open the message box
         /// </summary>
         public static MessageBoxConfig Builder()
