@@ -22,10 +22,26 @@ public class Screen_Continue2 : MenuScreenBase {
     /// </summary>
     private bool PressedClose = false;
 
+    private Vector2 m_ProgressBarFullSize;
+
     protected override void SetRefs() {
         base.SetRefs();
         AdsVideoButton = transform.FindDeepChild("Ads Video Button").GetComponent<Button>();
         ProgressBar = transform.FindDeepChild("Progress Bar").GetComponent<Image>();
+    }
+
+    protected override void Init() {
+        m_ProgressBarFullSize = ProgressBar.rectTransform.sizeDelta;
+        base.Init();
+    }
+
+    /// <summary>
+    /// Each offer starts with a full bar and a fresh choice, whatever the last one left.
+    /// </summary>
+    public override void Open() {
+        base.Open();
+        PressedClose = false;
+        ProgressBar.rectTransform.sizeDelta = m_ProgressBarFullSize;
     }
 
     protected override void GamePlayReset() {

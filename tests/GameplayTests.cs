@@ -117,7 +117,7 @@ public class GameplayTests : GameTest
         Assert.Equal(0, Data.SessionAttempts);
     }
 
-    // Job 6: declining, or letting the countdown run out, ends the attempt and restarts.
+    // Job 6: declining, or letting the countdown run out, ends the attempt and restarts; Escape leaves the offer up.
     [Fact]
     public void ContinueScreen_DeclineOrCountdownEndsTheAttempt()
     {
@@ -133,14 +133,18 @@ public class GameplayTests : GameTest
 
         Tap("Play Button");
         Assert.True(WaitUntil(() => IsShown(Screen<Screen_Continue3>()), 8));
-        Wait(Screen<Screen_Continue3>().ProgressBarDuration + 1);
+        Wait(0.6f);
+        Key("Escape");
+        Wait(0.6f);
+        Assert.True(IsShown(Screen<Screen_Continue3>()));
+        Wait(Screen<Screen_Continue3>().ProgressBarDuration);
         Assert.Equal(2, Data.SessionAttempts);
         Assert.Equal(eGameState.Idle, Game.GameState);
         Assert.Equal(0, Heyzap.HZIncentivizedAd.ShowCount);
     }
 
-    // Job 6: with ContinueScreenName set to Screen_Continue2 that screen makes the offer, and a continue through its
-    // video button holds.
+    // Job 6: with ContinueScreenName set to Screen_Continue2 that screen makes the offer; after one declined by its
+    // close button, the next starts with a full bar, and a continue through its video button holds.
     [Fact]
     public void ContinueScreen2_VideoContinuesForGood()
     {
@@ -149,6 +153,14 @@ public class GameplayTests : GameTest
         Tap("Play Button");
         Assert.True(WaitUntil(() => IsShown(Screen<Screen_Continue2>()), 8));
         Wait(0.6f);
+        Tap("Close Button");
+        Wait(0.6f);
+        Assert.Equal(1, Data.SessionAttempts);
+
+        Tap("Play Button");
+        Assert.True(WaitUntil(() => IsShown(Screen<Screen_Continue2>()), 8));
+        Assert.Equal(400, Screen<Screen_Continue2>().ProgressBar.rectTransform.sizeDelta.x);
+        Wait(0.6f);
         Tap("Ads Video Button");
         GodMode();
         Wait(0.6f);
@@ -156,7 +168,7 @@ public class GameplayTests : GameTest
         Assert.Equal(1, Game.CurrContinuesAmount);
 
         Wait(Screen<Screen_Continue2>().ProgressBarDuration);
-        Assert.Equal(0, Data.SessionAttempts);
+        Assert.Equal(1, Data.SessionAttempts);
         Assert.Equal(eGameState.Playing, Game.GameState);
         Assert.False(IsShown(Screen<Screen_Continue3>()));
     }
@@ -255,7 +267,8 @@ public class GameplayTests : GameTest
         Assert.True(IsShown(Screen<Screen_Welcome>()));
     }
 
-    // Job 12: Mediator.Instance.RestartLevel() reloads the main scene; MediatorProject reloads scene 0.
+    // Job 12: Mediator.Instance.RestartLevel() reloads the main scene; MediatorProject reloads scene 0, unfrozen
+    // when called from the pause screen.
     [Fact]
     public void Mediators_ReloadTheScenes()
     {
@@ -268,8 +281,12 @@ public class GameplayTests : GameTest
         Assert.Same(managers, Managers.Instance);
 
         refs = Game.Refs;
+        Tap("Play Button");
+        Wait(1);
+        Tap("Pause Button");
         new MediatorProject().RestartLevel();
         Wait(0.2f);
+        Assert.Equal(1f, Time.timeScale);
         Assert.NotSame(managers, Managers.Instance);
         Assert.NotSame(refs, Game.Refs);
         Assert.True(IsShown(Screen<Screen_Welcome>()));
