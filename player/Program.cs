@@ -63,12 +63,13 @@ public static class Player
             case "tap":
                 GameObject target = EngineHost.AllGameObjects.FirstOrDefault(go => go.name == argument && go.activeInHierarchy);
                 return target != null && EngineHost.Tap(target) ? "tapped " + argument : "cannot tap " + argument;
-            case "key":
-                EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
+            // An argument that cannot be read is answered like an unknown command.
+            case "key" when Enum.TryParse(argument, true, out KeyCode key):
+                EngineHost.PressKey(key);
                 EngineHost.Frame(FrameTime);
                 return "key " + argument;
-            case "wait":
-                Wait(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture));
+            case "wait" when float.TryParse(argument, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds):
+                Wait(seconds);
                 return "waited " + argument;
             case "show":
                 return Show();
