@@ -10,7 +10,7 @@ public class InitializationEventsBehaviour : ButtonBehaviour, ICoreLoopEvents
     }
 
     /// <summary>
-    /// Only Awake forwards to LifeCycleManager; Start, End and Reset do nothing unless overridden.
+    /// Each core-loop event forwards to LifeCycleManager.
     /// </summary>
     public virtual void OnCoreLoop_Awake()
     {
@@ -20,13 +20,16 @@ public class InitializationEventsBehaviour : ButtonBehaviour, ICoreLoopEvents
 
     public virtual void OnCoreLoop_Start()
     {
+        LifeCycleManager.Instance.OnCoreLoop_Start();
     }
 
     public virtual void OnCoreLoop_End()
     {
+        LifeCycleManager.Instance.OnCoreLoop_End();
     }
 
     public virtual void OnCoreLoop_Reset()
     {
+        LifeCycleManager.Instance.OnCoreLoop_Reset();
     }
 }

@@ -206,8 +206,8 @@ public class ServicesRulesTests : GameTest
         Assert.True(Global.Ads.DebugButtons.activeSelf);
     }
 
-    // Job 19: the ads events button tells the ads listeners (default arguments); the core loop button wakes the core
-    // loop; an unknown FunctionName binds nothing.
+    // Job 19: the ads events button tells the ads listeners (default arguments); the core loop buttons wake and reset
+    // the core loop; an unknown FunctionName binds nothing.
     [Fact]
     public void EventButtons_AdsCoreLoopAndUnknownName()
     {
@@ -216,6 +216,10 @@ public class ServicesRulesTests : GameTest
         Tap("OnAds_RewardVideoShown");
         Assert.Equal("RewardVideo  False", m_Recorder.Log.Last());
 
+        Tap("Play Button");
+        ServicesTests.EventButton<InitializationEventsBehaviour>("OnCoreLoop_Reset");
+        Tap("OnCoreLoop_Reset");
+        Assert.Equal(eGameState.Idle, Game.GameState);
         Tap("Play Button");
         ServicesTests.EventButton<InitializationEventsBehaviour>("OnCoreLoop_Awake");
         Tap("OnCoreLoop_Awake");
@@ -227,8 +231,8 @@ public class ServicesRulesTests : GameTest
         Assert.Contains("ButtonBehaviour not set on GameObject: Event Button", log.ToString());
     }
 
-    // Job 20: two quick releases make a double click and no click; a long hold makes a press and no click; a move
-    // while held drags by the frame's movement; inactive input ignores all.
+    // Job 20: two quick releases make a double click and no click; a long hold makes a press and no click, and a tap
+    // after it clicks again; a move while held drags by the frame's movement; inactive input ignores all.
     [Fact]
     public void Gestures_Timing()
     {
@@ -254,6 +258,12 @@ public class ServicesRulesTests : GameTest
         input.OnMouse_Up(target);
         Wait(0.5f);
         Assert.DoesNotContain(log, e => e.Contains("Click"));
+        input.OnMouse_Down(target);
+        Wait(0.1f);
+        input.OnMouse_Up(target);
+        Wait(0.5f);
+        Assert.Contains("Click Input Button", log);
+        log.Clear();
 
         input.OnMouse_Down(target);
         Input.mousePosition = new Vector3(10, 0, 0);

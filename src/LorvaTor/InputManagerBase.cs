@@ -230,7 +230,7 @@ namespace LorvaTor
 
             MouseState = eMouseState.Up;
             m_IsPressing = false;
-            m_CurrTimeToStartPress = 0f;
+            m_CurrTimeToStartPress = m_CurrTimetoPressAfterDragIdle = 0f;
             m_isDraging = false;
 
             // A second plain release inside the window fires DoubleClick and suppresses the
