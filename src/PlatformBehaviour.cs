@@ -57,7 +57,7 @@ public class PlatformBehaviour : LifeCycleAttacher, ICoreLoopEvents
         m_DummyVector3List.Clear();
         m_DummyVector3 = Vector3.one * 10000000000f;
 
-        for (int i = 0; i < SplineWayPoints.Count - 1; i ++)
+        for (int i = 0; i < Spline.sharedMesh.vertices.Length; i ++)
         {
             if (Vector3.Distance(FirstPointLocation, Spline.sharedMesh.vertices[i]) < Vector3.Distance(FirstPointLocation, m_DummyVector3))
             {

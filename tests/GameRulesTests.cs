@@ -1,5 +1,6 @@
-// The rules that jobs 3-6 and 21 of jobs.md rest on: continues, the interstitial counter, level configs past the last,
-// the quit-menu pause, the bridge's platform index, score and high score, level completion.
+// The rules that jobs 3-6, 21 and 26 of jobs.md rest on: continues, the interstitial counter, level configs past the
+// last, the quit-menu pause, the bridge's platform index, score and high score, level completion, way-point order.
+using System.Reflection;
 using LorvaTor;
 using UnityEngine;
 using Xunit;
@@ -149,5 +150,19 @@ public class GameRulesTests : GameTest
         Game.BallPassed();
         Assert.Equal(1, Level.CurrentLevel);
         Assert.Equal(0, Level.CurrPassThrough);
+    }
+
+    // Job 26 (PlatformBehaviour): SetWayPointOrder starts at the vertex nearest FirstPointLocation, even the mesh's
+    // last, then steps to the nearest vertex left.
+    [Fact]
+    public void WayPointOrder_StartsAtNearestVertexEvenTheLast()
+    {
+        Launch();
+        PlatformBehaviour platform = Board.Platforms[0];
+        platform.Spline.sharedMesh = new Mesh { vertices = new[] { new Vector3(1, 0, 0), new Vector3(2, 0, 0), Vector3.zero } };
+        platform.SetSpline();
+        platform.FirstPointLocation = new Vector3(-1, 0, 0);
+        typeof(PlatformBehaviour).GetMethod("SetWayPointOrder", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(platform, null);
+        Assert.Equal(new[] { Vector3.zero, new Vector3(1, 0, 0), new Vector3(2, 0, 0) }, platform.SplineWayPoints);
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Assets.SimpleAndroidNotifications;
 using LorvaTor;
 using UnityEngine;
@@ -82,8 +83,25 @@ public class MenuRulesTests : GameTest
         Assert.False(IsShown(Box));
     }
 
+    // Job 26 (MessageBox debug buttons): the debug size and position reach the box, and Reset brings it back to scale 1
+    // at (0, 0).
+    [Fact]
+    public void MessageBox_DebugSizeAndPositionReset()
+    {
+        Launch();
+        Box.Size = 1.5f;
+        Box.Position = new Vector2(30, -40);
+        foreach (string button in new[] { "SetSize", "SetPosition", "ResetSizeAndPosition" })
+        {
+            typeof(MessageBox).GetMethod(button, BindingFlags.Instance | BindingFlags.NonPublic, Type.EmptyTypes).Invoke(Box, null);
+            Wait(0.6f);
+        }
+        Assert.Equal(Vector3.one, Box.Screen.localScale);
+        Assert.Equal(Vector3.zero, Box.Screen.localPosition);
+    }
+
     // Job 15 (storage notice): IStorageEvents listeners are told once, two frames after the last change (changes in
-    // between restart the wait), and not on idle frames.
+    // between restart the wait), and not on idle frames; also for the data put in by the Load button.
     [Fact]
     public void StorageNotice_OnceTwoFramesAfterLastChange()
     {
@@ -101,6 +119,11 @@ public class MenuRulesTests : GameTest
         Assert.Equal(new[] { Data }, listener.Received);
         Wait(1);
         Assert.Single(listener.Received);
+
+        typeof(StorageManagerBase).GetMethod("Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Global.Storage, null);
+        Data.Coins = 3;
+        Wait(3 * Player.FrameTime);
+        Assert.Equal(2, listener.Received.Count);
     }
 
     // Job 13 (gift): the countdown shows mm:ss and the fill of the time passed; at zero CLAIM! with the glow; a claim

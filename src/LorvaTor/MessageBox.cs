@@ -285,8 +285,8 @@ namespace LorvaTor
         [Button, BoxGroup("Debug")]
         private void ResetSizeAndPosition()
         {
-            OpenedSize = Vector3.one;
-            Screen.transform.localPosition = Vector2.zero;
+            Size = 1f;
+            Position = Vector2.zero;
             SetPosition();
             SetSize();
         }

@@ -30,12 +30,10 @@ namespace LorvaTor
         {
             get
             {
-                // Lazy load: the first read pulls the data from disk and hooks the change handler.
-                // Data assigned through the setter never gets that hook.
+                // Lazy load: the first read pulls the data from disk; Load hooks the change handler.
                 if (m_StorageData == null)
                 {
                     Load();
-                    m_StorageData.onDataValueChanged += onDataValueChanged;
                 }
 
                 return m_StorageData;
@@ -146,6 +144,7 @@ namespace LorvaTor
             // With no saved "GameData" key (first run or deleted file), a fresh StorageData with
             // default values is used.
             StorageData = s_file.Load("GameData", new StorageData());
+            m_StorageData.onDataValueChanged += onDataValueChanged;
         }
 
         [Button]
