@@ -61,12 +61,12 @@ public class BallBehaviour : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEvents
 	#endregion
 	#region Ball
 	/// <summary>
-	/// With i_Instantly the ball is re-placed now; otherwise the reset is deferred to the end of
-	/// the next fixed step.
+	/// With i_Instantly, or on a frozen ball that runs no fixed step, the ball is re-placed now;
+	/// otherwise the reset is deferred to the end of the next fixed step.
 	/// </summary>
 	public void ResetBall(bool i_Instantly = false)
 	{
-        if(i_Instantly)
+        if(i_Instantly || m_Exploded)
         {
             Init();
             return;
@@ -191,8 +191,9 @@ public class BallBehaviour : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEvents
 
 
             // Carry the overshoot into the next segment. For example, speed 0.3 with 0.1 left to
-            // the next point snaps onto it, then moves 0.2 towards the following one.
-            if (Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1)) < m_BallSpeed)
+            // the next point snaps onto it, then moves 0.2 towards the following one. On the last
+            // segment there is no following one, so the ball stops on the last point and bounces.
+            if (m_CurrWayPoint + 2 < PlatformBehaviour.SplineWayPoints.Count && Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1)) < m_BallSpeed)
             {
                 m_DummyFloat = Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1));
                 transform.position = PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1);
@@ -218,7 +219,7 @@ public class BallBehaviour : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEvents
 
             AddGravity(m_CurrWayPoint - 1);
 
-            if (Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1)) < m_BallSpeed)
+            if (m_CurrWayPoint - 2 >= 0 && Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1)) < m_BallSpeed)
             {
                 m_DummyFloat = Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1));
                 transform.position = PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1);

@@ -120,8 +120,9 @@ public class GameManager : GameManagerBase
     {
         base.OnGame_Continue();
         // The level manager was paused when the continue screen opened, so a continue has to
-        // unpause it.
+        // unpause it, and play takes input again.
         LevelManager.OnGame_UnPause();
+        IsPlaying = true;
     }
 
     /// <summary>
@@ -160,6 +161,8 @@ public class GameManager : GameManagerBase
     public override void OnGame_OnGamePreOver()
     {
         base.OnGame_OnGamePreOver();
+        // Out of play while the offer is up, so neither pause nor input reach the board.
+        IsPlaying = false;
         
         // The base call has already set GamePreOver and opened the configured continue screen. The
         // continue offer stays only when a rewarded video is ready; otherwise the attempt ends at

@@ -184,7 +184,8 @@ public class PlatformsManager : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEve
     {
         DOTween.Kill(DOTweenIDs.CameraRotation); //Avoid doing a tween on a destroyed object - reset anim
         // Centres the swing range, e.g. with 40 and 40 the platform rests at -60 and swings
-        // between -60 and -20.
+        // between -60 and -20, starting forward.
+        m_GoForward = true;
         transform.rotation = Quaternion.Euler(0, -AngleBetweenPlatforms - MainPlatformRotationAngle * 0.5f, 0);
     }
 

@@ -61,13 +61,23 @@ public class Screen_Continue3 : MenuScreenBase
             });
     }
 
+    /// <summary>
+    /// The close button declines the offer, as the No Continue button does.
+    /// </summary>
+    public override void OnCloseButtonClicked()
+    {
+        PressedClose = true;
+    }
+
     protected override void OnScreenCloseEnd()
     {
         base.OnScreenCloseEnd();
-        // Any close that gets here while PressedClose is false continues the game. The flag is
-        // then cleared for the next open.
+        // A close by the close button ends the game; any other close (after a watched video)
+        // continues it. The flag is then cleared for the next open.
         if (!PressedClose)
             this.GameManager.OnGame_Continue();
+        else
+            NoContinue();
         PressedClose = false;
     }
 

@@ -65,8 +65,9 @@ public class Screen_Welcome : MenuScreenBase
     {
         CanvasGroup.gameObject.SetActive(true);
 
-        // A zero-length fade resets alpha to 1 first. The loop then fades 1 to 0 and back every
-        // 0.65 s, forever (-1 loops).
+        // The last reset's loop is killed, then a zero-length fade resets alpha to 1. The loop then
+        // fades 1 to 0 and back every 0.65 s, forever (-1 loops).
+        DOTween.Kill(TapToPlay);
         TapToPlay.DOFade(1, 0);
         TapToPlay.DOFade(0, 0.65f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutQuad);
     }

@@ -1,5 +1,6 @@
 // The rules that jobs 3-6, 21 and 26 of jobs.md rest on: continues, the interstitial counter, level configs past the
-// last, the quit-menu pause, the bridge's platform index, score and high score, level completion, way-point order.
+// last, the quit-menu pause, the bridge's platform index, score and high score, level completion, way-point order,
+// the balls' track ends and reset, the main platform's swing.
 using System.Reflection;
 using LorvaTor;
 using UnityEngine;
@@ -164,5 +165,48 @@ public class GameRulesTests : GameTest
         platform.FirstPointLocation = new Vector3(-1, 0, 0);
         typeof(PlatformBehaviour).GetMethod("SetWayPointOrder", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(platform, null);
         Assert.Equal(new[] { Vector3.zero, new Vector3(1, 0, 0), new Vector3(2, 0, 0) }, platform.SplineWayPoints);
+    }
+
+    // Jobs 2 and 4: a ball with the speed to reach the ends of its track turns back there; a deferred reset of a
+    // stopped ball places it at the start at once, and StartBall rolls it from there.
+    [Fact]
+    public void Ball_TurnsAtBothTrackEnds_ResetWhileStopped()
+    {
+        Launch();
+        BallBehaviour ball = Board.Balls[0];
+        PlatformBehaviour platform = ball.PlatformBehaviour;
+        Vector3 start = platform.GetTransformedSplinePoint(0);
+        Vector3 end = platform.GetTransformedSplinePoint(platform.SplineWayPoints.Count - 1);
+        ball.GravityGoingDownPercentage = 3;
+        bool reachedEnd = false, backAtStart = false;
+        for (int i = 0; i < 5000 && !backAtStart; i++)
+        {
+            ball.SetInitPos(1);
+            reachedEnd |= ball.transform.position == end;
+            backAtStart = reachedEnd && ball.transform.position == start;
+        }
+        Assert.True(backAtStart);
+
+        ball.SetInitPos(20);
+        ball.ResetBall();
+        Assert.Equal(start, ball.transform.position);
+        ball.StartBall();
+        Wait(0.2f);
+        Assert.NotEqual(start, ball.transform.position);
+    }
+
+    // Job 2: each level's main platform swings forward first, within its range, whatever way the last level's
+    // swing went.
+    [Fact]
+    public void MainPlatform_EachStartSwingsForwardFirst()
+    {
+        Launch();
+        float rest = Board.transform.eulerAngles.y;
+        Board.StartMainPlatform();
+        Assert.True(WaitUntil(() => Board.transform.eulerAngles.y != rest, 6));
+        Board.StartMainPlatform();
+        Assert.True(WaitUntil(() => Board.transform.eulerAngles.y != rest, 6));
+        Wait(0.5f);
+        Assert.True(Board.transform.eulerAngles.y > rest);
     }
 }

@@ -92,8 +92,8 @@ public class GameplayTests : GameTest
         Assert.False(Board.Balls[0].ExplodingObject.IsExploded);
     }
 
-    // Job 6: with a video ready the continue screen opens and pauses play; the video button shows the reward and the
-    // game continues from the nearest ball, the continue counted.
+    // Job 6: with a video ready the continue screen opens and pauses play, out of reach of the pause button; the
+    // video button shows the reward and the game continues from the nearest ball, the continue counted.
     [Fact]
     public void ContinueScreen_VideoContinuesFromTheNearestBall()
     {
@@ -103,9 +103,13 @@ public class GameplayTests : GameTest
         Assert.Equal(eGameState.GamePreOver, Game.GameState);
         Assert.Equal(0, Time.timeScale);
         Wait(0.6f);
+        Tap("Pause Button");
+        Wait(0.6f);
+        Assert.False(IsShown(Screen<Screen_Pause>()));
 
         Tap("Ads Video Button");
         Wait(0.6f);
+        Assert.True(Game.IsPlaying);
         Assert.Equal(1, Heyzap.HZIncentivizedAd.ShowCount);
         Assert.False(IsShown(Screen<Screen_Continue3>()));
         Assert.Equal(eGameState.Playing, Game.GameState);
@@ -141,6 +145,15 @@ public class GameplayTests : GameTest
         Assert.Equal(2, Data.SessionAttempts);
         Assert.Equal(eGameState.Idle, Game.GameState);
         Assert.Equal(0, Heyzap.HZIncentivizedAd.ShowCount);
+
+        // A close button, where the screen has one, declines too.
+        Tap("Play Button");
+        Assert.True(WaitUntil(() => IsShown(Screen<Screen_Continue3>()), 8));
+        Screen<Screen_Continue3>().OnCloseButtonClicked();
+        Screen<Screen_Continue3>().Close();
+        Wait(0.6f);
+        Assert.Equal(3, Data.SessionAttempts);
+        Assert.Equal(eGameState.Idle, Game.GameState);
     }
 
     // Job 6: with ContinueScreenName set to Screen_Continue2 that screen makes the offer; after one declined by its
