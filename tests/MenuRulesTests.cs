@@ -56,7 +56,7 @@ public class MenuRulesTests : GameTest
     }
 
     // Job 11 (MessageBox): only active buttons show; a non-closing button runs its callback and leaves the box open;
-    // a closing one runs its callback, then closes.
+    // a closing one runs its callback, then closes, and a message opened meanwhile shows next.
     [Fact]
     public void MessageBox_ClosingAndNonClosingButtons()
     {
@@ -74,11 +74,16 @@ public class MenuRulesTests : GameTest
         Assert.True(Object("Yes Button").activeSelf && Object("No Button").activeSelf);
         Assert.False(Object("Ok Button").activeSelf || Object("Next Button").activeSelf);
 
+        Box.Open("Next");
         Tap("Yes Button");
         Wait(0.6f);
         Assert.True(IsShown(Box));
         Tap("No Button");
         Assert.Equal(new[] { "yes", "no", "close" }, log);
+        Wait(1.1f);
+        Assert.True(IsShown(Box));
+        Assert.Equal("Next", Box.MessageText.text);
+        Tap("Ok Button");
         Wait(0.6f);
         Assert.False(IsShown(Box));
     }

@@ -231,8 +231,10 @@ public class ServicesRulesTests : GameTest
         Assert.Contains("ButtonBehaviour not set on GameObject: Event Button", log.ToString());
     }
 
-    // Job 20: two quick releases make a double click and no click; a long hold makes a press and no click, and a tap
-    // after it clicks again; a move while held drags by the frame's movement; inactive input ignores all.
+    // Job 20: two quick releases make a double click and no click; a hold on the second down runs out the click
+    // window at its own pace and, held on, makes one press and no click, and a tap after it clicks again; a move
+    // while held drags by the frame's movement, and keeping still after it makes one press; inactive input ignores
+    // all.
     [Fact]
     public void Gestures_Timing()
     {
@@ -251,10 +253,18 @@ public class ServicesRulesTests : GameTest
         log.Clear();
 
         input.OnMouse_Down(target);
-        Wait(0.4f);
+        input.OnMouse_Up(target);
+        Wait(0.1f);
+        input.OnMouse_Down(target);
+        Wait(0.1f);
+        Assert.DoesNotContain("Click Input Button", log);
+        Wait(0.1f);
+        Assert.Contains("Click Input Button", log);
+        log.Clear();
+        Wait(0.2f);
         Assert.DoesNotContain("Press", log);
         Wait(0.2f);
-        Assert.Contains("Press", log);
+        Assert.Single(log, e => e == "Press");
         input.OnMouse_Up(target);
         Wait(0.5f);
         Assert.DoesNotContain(log, e => e.Contains("Click"));
@@ -267,10 +277,11 @@ public class ServicesRulesTests : GameTest
 
         input.OnMouse_Down(target);
         Input.mousePosition = new Vector3(10, 0, 0);
-        Wait(1 / 60f);
+        Wait(0.6f);
         input.OnMouse_Up(target);
         Wait(0.5f);
         Assert.Contains("Drag 10", log);
+        Assert.Single(log, e => e == "Press");
         Assert.DoesNotContain(log, e => e.Contains("Click"));
         log.Clear();
 

@@ -159,7 +159,7 @@ namespace LorvaTor
         {
             // The unload is always started asynchronously; with i_IsAsync false the callbacks run
             // without waiting for it to finish.
-            AsyncOperation ao = SceneManager.UnloadSceneAsync(MainScene);
+            AsyncOperation ao = SceneManager.UnloadSceneAsync(i_SceneName);
 
             if (i_IsAsync)
             {

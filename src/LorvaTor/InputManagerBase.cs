@@ -91,12 +91,15 @@ namespace LorvaTor
 
             if (MouseState == eMouseState.Down)
             {
-                m_CurrTimeToDoDoubleClick += Time.deltaTime;
+                // With a click pending and IndependantClickAndPress off, ClickTimer below counts
+                // the window instead, so it advances once a frame.
+                if (IndependantClickAndPress || m_NumClicks == 0)
+                    m_CurrTimeToDoDoubleClick += Time.deltaTime;
                 m_CurrTimeToStartPress += Time.deltaTime;
 
-                // The press keeps firing every frame after the threshold while held and not
-                // dragging, not just once.
-                if (m_CurrTimeToStartPress > TimeToStartPress && !m_isDraging)
+                // The press fires once, on the frame the threshold is passed while held and not
+                // dragging.
+                if (m_CurrTimeToStartPress > TimeToStartPress && !m_isDraging && !m_IsPressing)
                 {
                     OnMouse_Press(ObjectClicked);
                 }
@@ -111,8 +114,8 @@ namespace LorvaTor
 
             if (!IndependantClickAndPress)
             {
-                // Otherwise the timer also runs while held, so during a second hold it advances
-                // twice per frame.
+                // Otherwise the timer also runs while held, so a pending click can fire during a
+                // second hold.
                 ClickTimer();
             }
         }
@@ -151,10 +154,10 @@ namespace LorvaTor
                 {
                     m_CurrTimetoPressAfterDragIdle += Time.deltaTime;
 
-                    if (m_CurrTimetoPressAfterDragIdle > TimeToPressAfterDrag)
+                    if (m_CurrTimetoPressAfterDragIdle > TimeToPressAfterDrag && !m_IsPressing)
                     {
                         m_isDraging = false;
-                        m_IsPressing = true;
+                        OnMouse_Press(ObjectClicked);
                     }
                 }
                 else

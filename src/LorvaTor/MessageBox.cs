@@ -161,10 +161,11 @@ namespace LorvaTor
         /// <requires>Call Builder() to get the message box config parms</requires>
         public void Open(string i_Message, MessageBoxConfig i_MessageBoxConfig)
         {
-            // The object must be active before StartCoroutine, or the coroutine can't start.
+            // The wait runs on the screens' holder, which stays active: a close deactivates the box,
+            // and that would stop the opens still waiting.
             gameObject.SetActive(true);
             StopCoroutine("OpenCoroutine");
-            StartCoroutine(OpenCoroutine(i_Message, i_MessageBoxConfig));
+            MenuManager.MenuScreensRefs.StartCoroutine(OpenCoroutine(i_Message, i_MessageBoxConfig));
         }
 
         public IEnumerator OpenCoroutine(string i_Message, MessageBoxConfig i_MessageBoxConfig)
@@ -175,8 +176,10 @@ namespace LorvaTor
                 yield return new WaitUntil(() => m_IsAvailable == true);
             }
 
-            // Claim the box before filling it, so other waiting opens keep waiting.
+            // Claim the box before filling it, so other waiting opens keep waiting, and show it again
+            // after the last close.
             m_IsAvailable = false;
+            gameObject.SetActive(true);
 
             MessageText.text = i_Message;
             CurrentMessageBoxConfig = i_MessageBoxConfig;
