@@ -8,12 +8,6 @@ using Xunit;
 
 public class GameRulesTests : GameTest
 {
-    private static bool BridgeOn(int i_Platform)
-    {
-        float angle = Vector3.Angle(Board.MiddleSection.forward, Board.Platforms[i_Platform].transform.forward);
-        return angle < 1 || angle > 179;
-    }
-
     // Jobs 5 and 6: a continue counts only from GamePreOver; with no continues left a game over ends the attempt.
     [Fact]
     public void Continue_CountsOnlyFromPreOver()

@@ -72,6 +72,15 @@ public abstract class GameTest : IDisposable
     protected static bool IsShown(MenuScreenBase i_Screen) => i_Screen.gameObject.activeInHierarchy && i_Screen.CanvasGroup.gameObject.activeInHierarchy && i_Screen.IsVisible;
 
     /// <summary>
+    /// The middle section lines up with that platform, either end towards it.
+    /// </summary>
+    protected static bool BridgeOn(int i_Platform)
+    {
+        float angle = Vector3.Angle(Board.MiddleSection.forward, Board.Platforms[i_Platform].transform.forward);
+        return angle < 1 || angle > 179;
+    }
+
+    /// <summary>
     /// A designer setting: balls never explode, so every ball crossing the centre passes a gate.
     /// </summary>
     protected static void GodMode() => Game.IsGodMode = true;

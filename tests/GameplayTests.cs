@@ -5,12 +5,6 @@ using Xunit;
 
 public class GameplayTests : GameTest
 {
-    private static bool BridgeOn(int i_Platform)
-    {
-        float angle = Vector3.Angle(Board.MiddleSection.forward, Board.Platforms[i_Platform].transform.forward);
-        return angle < 1 || angle > 179;
-    }
-
     private static bool BallsMove()
     {
         Vector3 ball = Board.Balls[2].transform.localPosition;
