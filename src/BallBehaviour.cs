@@ -38,10 +38,8 @@ public class BallBehaviour : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEvents
     public ExplodingObjectBase ExplodingObject;
     public PlatformBehaviour PlatformBehaviour;
 
-    private Vector3 m_DummyVector3;
-    private int m_DummyInt;
-    private float m_DummyFloat;
-    private RaycastHit m_DummyRaycastHit;
+    private float m_DistanceToNextWayPoint;
+    private RaycastHit m_HitBelow;
 
     #region Core Loop
     public virtual void OnCoreLoop_Awake ()
@@ -134,9 +132,9 @@ public class BallBehaviour : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEvents
         {
             // On a miss the out hit keeps its default value, so its collider is null and nothing
             // explodes.
-            Physics.Raycast(transform.position, Vector3.down, out m_DummyRaycastHit);
+            Physics.Raycast(transform.position, Vector3.down, out m_HitBelow);
                 
-            if(m_DummyRaycastHit.collider != null && m_DummyRaycastHit.collider.tag == "Floor")
+            if(m_HitBelow.collider != null && m_HitBelow.collider.tag == "Floor")
             {
                 Explode(transform.position);
             }
@@ -195,10 +193,10 @@ public class BallBehaviour : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEvents
             // segment there is no following one, so the ball stops on the last point and bounces.
             if (m_CurrWayPoint + 2 < PlatformBehaviour.SplineWayPoints.Count && Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1)) < m_BallSpeed)
             {
-                m_DummyFloat = Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1));
+                m_DistanceToNextWayPoint = Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1));
                 transform.position = PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1);
                 m_CurrWayPoint++;
-                transform.position = Vector3.MoveTowards(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1), m_BallSpeed - m_DummyFloat);
+                transform.position = Vector3.MoveTowards(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint + 1), m_BallSpeed - m_DistanceToNextWayPoint);
             }
             else
             {
@@ -221,10 +219,10 @@ public class BallBehaviour : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEvents
 
             if (m_CurrWayPoint - 2 >= 0 && Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1)) < m_BallSpeed)
             {
-                m_DummyFloat = Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1));
+                m_DistanceToNextWayPoint = Vector3.Distance(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1));
                 transform.position = PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1);
                 m_CurrWayPoint--;
-                transform.position = Vector3.MoveTowards(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1), m_BallSpeed - m_DummyFloat);
+                transform.position = Vector3.MoveTowards(transform.position, PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint - 1), m_BallSpeed - m_DistanceToNextWayPoint);
             }
             else
             {
@@ -247,19 +245,19 @@ public class BallBehaviour : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEvents
     }
 
     /// <summary>
-    /// The parameter shadows the m_NextWayPoint field. The dot with up is positive uphill and
-    /// negative downhill, so a negative Gravity slows the ball uphill and speeds it up downhill.
+    /// The dot with up is positive uphill and negative downhill, so a negative Gravity slows the
+    /// ball uphill and speeds it up downhill.
     /// Example: Gravity -0.1 on a 45° descent gives -0.1 × 0.95 × -0.707 × 0.02 ≈ +0.0013 per step.
     /// </summary>
-    private void AddGravity(int m_NextWayPoint)
+    private void AddGravity(int i_NextWayPoint)
     {
-        if (PlatformBehaviour.GetTransformedSplinePoint(m_NextWayPoint).y < PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint).y)
+        if (PlatformBehaviour.GetTransformedSplinePoint(i_NextWayPoint).y < PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint).y)
         {
-            m_BallSpeed += Gravity * GravityGoingDownPercentage * Vector3.Dot(Vector3.up, (PlatformBehaviour.GetTransformedSplinePoint(m_NextWayPoint) - PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint)).normalized) * Time.fixedDeltaTime;
+            m_BallSpeed += Gravity * GravityGoingDownPercentage * Vector3.Dot(Vector3.up, (PlatformBehaviour.GetTransformedSplinePoint(i_NextWayPoint) - PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint)).normalized) * Time.fixedDeltaTime;
         }
         else
         {
-            m_BallSpeed += Gravity * Vector3.Dot(Vector3.up, (PlatformBehaviour.GetTransformedSplinePoint(m_NextWayPoint) - PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint)).normalized) * Time.fixedDeltaTime;
+            m_BallSpeed += Gravity * Vector3.Dot(Vector3.up, (PlatformBehaviour.GetTransformedSplinePoint(i_NextWayPoint) - PlatformBehaviour.GetTransformedSplinePoint(m_CurrWayPoint)).normalized) * Time.fixedDeltaTime;
         }
     }
 

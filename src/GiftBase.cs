@@ -39,7 +39,7 @@ public class GiftBase : LifeCycleAttacher, ICoreLoopEvents, IUpdateEvents
 
     #region Protected Fields	
 
-    protected TimeSpan deltaTime;
+    protected TimeSpan m_TimeRemaining;
 
     #endregion Protected Fields	
 
@@ -62,8 +62,8 @@ public class GiftBase : LifeCycleAttacher, ICoreLoopEvents, IUpdateEvents
     public virtual void OnUpdate_Update()
     {
         // A positive remainder means still waiting; zero or negative means the gift is due.
-        deltaTime = GiftTime - DateTime.Now;
-        if (deltaTime.TotalMinutes > 0)
+        m_TimeRemaining = GiftTime - DateTime.Now;
+        if (m_TimeRemaining.TotalMinutes > 0)
         {
             WaitingForGift();
         }
@@ -80,9 +80,9 @@ public class GiftBase : LifeCycleAttacher, ICoreLoopEvents, IUpdateEvents
     protected virtual void WaitingForGift()
     {
         // Shows only the minutes and seconds parts, so 1:05:12 remaining displays as "05:12".
-        m_TimeRemainingText = string.Format("{0}:{1}", deltaTime.Minutes.ToString("00"), deltaTime.Seconds.ToString("00"));
+        m_TimeRemainingText = string.Format("{0}:{1}", m_TimeRemaining.Minutes.ToString("00"), m_TimeRemaining.Seconds.ToString("00"));
         // With MinutesToAdd 60 and 15 minutes left, progress is (60 - 15) / 60 = 0.75.
-        m_ProgressPercentage = (float)((MinutesToAdd - deltaTime.TotalMinutes) / MinutesToAdd);
+        m_ProgressPercentage = (float)((MinutesToAdd - m_TimeRemaining.TotalMinutes) / MinutesToAdd);
     }
 
     protected virtual void GiftReady()

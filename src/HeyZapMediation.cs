@@ -243,9 +243,9 @@ public class HeyZapMediation
 			// Only sources that are playing and not already muted are captured, so the unmute step
 			// restores exactly the prior state.
 			m_AudioSourcesToMute = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(audioSource => audioSource.isPlaying && audioSource.mute == false).ToArray();
-			foreach (var i in m_AudioSourcesToMute)
+			foreach (var audioSource in m_AudioSourcesToMute)
 			{
-				i.mute = true;
+				audioSource.mute = true;
 			}
 		}
 
@@ -253,9 +253,9 @@ public class HeyZapMediation
 		{
 			// Relies on audio_starting having run first; if audio_finished arrives alone the array
 			// is still null.
-			foreach (var i in m_AudioSourcesToMute)
+			foreach (var audioSource in m_AudioSourcesToMute)
 			{
-				i.mute = false;
+				audioSource.mute = false;
 			}
 		}
 	}

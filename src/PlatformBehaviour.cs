@@ -19,7 +19,7 @@ public class PlatformBehaviour : LifeCycleAttacher, ICoreLoopEvents
     public MeshRenderer m_MeshRenderer;
 
         public List<Vector3> SplineWayPoints = new List<Vector3>();
-    private List<Vector3> m_DummyVector3List = new List<Vector3>();
+    private List<Vector3> m_OrderedWayPoints = new List<Vector3>();
 
     [Header("Debug")]
     public float SphereSize = 0.01f;
@@ -54,39 +54,39 @@ public class PlatformBehaviour : LifeCycleAttacher, ICoreLoopEvents
     [Button]
     private void SetWayPointOrder()
     {
-        m_DummyVector3List.Clear();
-        m_DummyVector3 = Vector3.one * 10000000000f;
+        m_OrderedWayPoints.Clear();
+        m_NearestVertex = Vector3.one * 10000000000f;
 
         for (int i = 0; i < Spline.sharedMesh.vertices.Length; i ++)
         {
-            if (Vector3.Distance(FirstPointLocation, Spline.sharedMesh.vertices[i]) < Vector3.Distance(FirstPointLocation, m_DummyVector3))
+            if (Vector3.Distance(FirstPointLocation, Spline.sharedMesh.vertices[i]) < Vector3.Distance(FirstPointLocation, m_NearestVertex))
             {
-                m_DummyVector3 = Spline.sharedMesh.vertices[i];
+                m_NearestVertex = Spline.sharedMesh.vertices[i];
             }
         }
 
-        m_DummyVector3List.Add(m_DummyVector3);
+        m_OrderedWayPoints.Add(m_NearestVertex);
 
         for (int i = 0; i < SplineWayPoints.Count - 1; i++)
         {
-            m_DummyVector3 = Vector3.one * 10000000000f;
+            m_NearestVertex = Vector3.one * 10000000000f;
 
-            m_DummyBool = false;
+            m_IsNextFound = false;
 
             for (int j = 0; j < Spline.sharedMesh.vertices.Length; j ++)
             {
-                if (!m_DummyVector3List.Contains(Spline.sharedMesh.vertices[j]) && Vector3.Distance(m_DummyVector3List[m_DummyVector3List.Count - 1], Spline.sharedMesh.vertices[j]) < Vector3.Distance(m_DummyVector3List[m_DummyVector3List.Count - 1], m_DummyVector3)) 
+                if (!m_OrderedWayPoints.Contains(Spline.sharedMesh.vertices[j]) && Vector3.Distance(m_OrderedWayPoints[m_OrderedWayPoints.Count - 1], Spline.sharedMesh.vertices[j]) < Vector3.Distance(m_OrderedWayPoints[m_OrderedWayPoints.Count - 1], m_NearestVertex)) 
                 {
-                    m_DummyBool = true;
-                    m_DummyVector3 = Spline.sharedMesh.vertices[j];
+                    m_IsNextFound = true;
+                    m_NearestVertex = Spline.sharedMesh.vertices[j];
                 }
             }
 
-            if(m_DummyBool)
-                m_DummyVector3List.Add(m_DummyVector3);
+            if(m_IsNextFound)
+                m_OrderedWayPoints.Add(m_NearestVertex);
         }
 
-        SplineWayPoints = m_DummyVector3List.Clone();
+        SplineWayPoints = m_OrderedWayPoints.Clone();
 
 
     }
@@ -99,8 +99,8 @@ public class PlatformBehaviour : LifeCycleAttacher, ICoreLoopEvents
         return transform.TransformPoint(SplineWayPoints[i_ID]);
     }
 
-    private Vector3 m_DummyVector3;
-    private bool m_DummyBool;
+    private Vector3 m_NearestVertex;
+    private bool m_IsNextFound;
     public Vector3 FirstPointLocation;
 
     public void OnDrawGizmos()

@@ -226,13 +226,13 @@ public class PlatformsManager : LifeCycleAttacher, ICoreLoopEvents, IGameLoopEve
         // Takes the smaller angle to either end of the middle section, so a turn is never more
         // than 90 degrees. Vector3.Angle is unsigned, so the turn is always applied as a negative
         // rotation about up.
-        float _DummyFloat = Vector3.Angle(Platforms[m_CurrPlatform].transform.forward, MiddleSection.forward);
-        if (_DummyFloat > Vector3.Angle(Platforms[m_CurrPlatform].transform.forward, -MiddleSection.forward))
+        float turnAngle = Vector3.Angle(Platforms[m_CurrPlatform].transform.forward, MiddleSection.forward);
+        if (turnAngle > Vector3.Angle(Platforms[m_CurrPlatform].transform.forward, -MiddleSection.forward))
         {
-            _DummyFloat = Vector3.Angle(Platforms[m_CurrPlatform].transform.forward, -MiddleSection.forward);
+            turnAngle = Vector3.Angle(Platforms[m_CurrPlatform].transform.forward, -MiddleSection.forward);
         }
 
-        MiddleSection.DOLocalRotate(Vector3.up * -_DummyFloat, RotationDuration, RotateMode.LocalAxisAdd).SetId(DOTweenIDs.MiddleSectionRotation).OnComplete(() =>
+        MiddleSection.DOLocalRotate(Vector3.up * -turnAngle, RotationDuration, RotateMode.LocalAxisAdd).SetId(DOTweenIDs.MiddleSectionRotation).OnComplete(() =>
         {
             m_IsRotating = false;
         });

@@ -235,11 +235,11 @@ namespace LorvaTor
 
         private void clearAllListeners()
         {
-            foreach (var Button in m_Buttons)
+            foreach (var button in m_Buttons)
             {
-                if (Button != null)
+                if (button != null)
                 {
-                    Button.onClick.RemoveAllListeners();
+                    button.onClick.RemoveAllListeners();
                 }
 
             }
