@@ -51,7 +51,7 @@ public class HUDManager : HUDManagerBase
     {
         // Fill is the fraction done and the text is the count left, e.g. 3 of 10 gives 0.3 and
         // "7".
-        HUDRefs.ProgressImage.fillAmount = (float)i_CurrPassThroughs / (float)i_FinalPassthroughs;
+        HUDRefs.ProgressImage.fillAmount = (float)i_CurrPassThroughs / i_FinalPassthroughs;
         HUDRefs.Passthroughs.text = (i_FinalPassthroughs - i_CurrPassThroughs).ToString();
 
         if(i_Animate)

@@ -282,7 +282,7 @@ namespace LorvaTor
 
         public void SetPosition(Vector2 i_LocalPosition)
         {
-            Screen.transform.localPosition = (Vector3)i_LocalPosition;
+            Screen.transform.localPosition = i_LocalPosition;
         }
 
         [Button, BoxGroup("Debug")]
