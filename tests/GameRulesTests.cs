@@ -1,4 +1,4 @@
-// The rules that jobs 3-6, 21 and 26 of jobs.md rest on: continues, the interstitial counter, level configs past the
+// The rules that play rests on: continues, the interstitial counter, level configs past the
 // last, the quit-menu pause, the bridge's platform index, score and high score, level completion, way-point order,
 // the balls' track ends and reset, the main platform's swing.
 using System.Reflection;
@@ -8,7 +8,7 @@ using Xunit;
 
 public class GameRulesTests : GameTest
 {
-    // Jobs 5 and 6: a continue counts only from GamePreOver; with no continues left a game over ends the attempt.
+    // A continue counts only from GamePreOver; with no continues left a game over ends the attempt.
     [Fact]
     public void Continue_CountsOnlyFromPreOver()
     {
@@ -29,7 +29,7 @@ public class GameRulesTests : GameTest
         Assert.Equal(eGameState.Idle, Game.GameState);
     }
 
-    // Job 5: an interstitial every Nth ended attempt (the remote counter); a counter of 0 never shows one.
+    // An interstitial every Nth ended attempt (the remote counter); a counter of 0 never shows one.
     [Fact]
     public void Interstitial_EveryNthAttempt()
     {
@@ -58,7 +58,7 @@ public class GameRulesTests : GameTest
         return Heyzap.HZInterstitialAd.ShowCount;
     }
 
-    // Jobs 4 and 21: a level past the last configured one plays with the last config.
+    // A level past the last configured one plays with the last config.
     [Fact]
     public void LevelPastTheLast_UsesTheLastConfig()
     {
@@ -69,7 +69,7 @@ public class GameRulesTests : GameTest
         Assert.Equal("8", Text("Previous Level"));
     }
 
-    // Job 11's pause rules, as play uses them: the quit menu pauses only from Playing and its close resumes only its
+    // The pause rules, as play uses them: the quit menu pauses only from Playing and its close resumes only its
     // own pause.
     [Fact]
     public void QuitMenu_PausesPlayAndResumesOnlyItsOwnPause()
@@ -92,7 +92,7 @@ public class GameRulesTests : GameTest
         Assert.Equal(0, Time.timeScale);
     }
 
-    // Job 3: the bridge steps down to the next active platform, skipping inactive ones and wrapping below 0 to the
+    // The bridge steps down to the next active platform, skipping inactive ones and wrapping below 0 to the
     // last; a first platform past the count wraps into range.
     [Fact]
     public void Bridge_SkipsInactivePlatformsAndWraps()
@@ -118,7 +118,7 @@ public class GameRulesTests : GameTest
         Assert.True(BridgeOn(2));
     }
 
-    // Job 21: the score raises the high score and never lowers it.
+    // The score raises the high score and never lowers it.
     [Fact]
     public void Score_RaisesHighScoreOnly()
     {
@@ -130,7 +130,7 @@ public class GameRulesTests : GameTest
         Assert.Equal(3, Data.HighScore);
     }
 
-    // Job 4: the level completes only when the passes reach PassThroughRequired exactly.
+    // The level completes only when the passes reach PassThroughRequired exactly.
     [Fact]
     public void BallPassed_CompletesAtTheRequiredCountOnly()
     {
@@ -147,7 +147,7 @@ public class GameRulesTests : GameTest
         Assert.Equal(0, Level.CurrPassThrough);
     }
 
-    // Job 26 (PlatformBehaviour): SetWayPointOrder starts at the vertex nearest FirstPointLocation, even the mesh's
+    // PlatformBehaviour: SetWayPointOrder starts at the vertex nearest FirstPointLocation, even the mesh's
     // last, then steps to the nearest vertex left.
     [Fact]
     public void WayPointOrder_StartsAtNearestVertexEvenTheLast()
@@ -161,7 +161,7 @@ public class GameRulesTests : GameTest
         Assert.Equal(new[] { Vector3.zero, new Vector3(1, 0, 0), new Vector3(2, 0, 0) }, platform.SplineWayPoints);
     }
 
-    // Jobs 2 and 4: a ball with the speed to reach the ends of its track turns back there; a deferred reset of a
+    // A ball with the speed to reach the ends of its track turns back there; a deferred reset of a
     // stopped ball places it at the start at once, and StartBall rolls it from there.
     [Fact]
     public void Ball_TurnsAtBothTrackEnds_ResetWhileStopped()
@@ -189,7 +189,7 @@ public class GameRulesTests : GameTest
         Assert.NotEqual(start, ball.transform.position);
     }
 
-    // Job 2: each level's main platform swings forward first, within its range, whatever way the last level's
+    // Each level's main platform swings forward first, within its range, whatever way the last level's
     // swing went.
     [Fact]
     public void MainPlatform_EachStartSwingsForwardFirst()

@@ -1,4 +1,4 @@
-// Jobs 3-8, 12 and 21 of jobs.md, played through the player's scenes: taps, keys and time.
+// Play, continues, diamonds, pause, restart and levels, played through the player's scenes: taps, keys and time.
 using LorvaTor;
 using UnityEngine;
 using Xunit;
@@ -12,7 +12,7 @@ public class GameplayTests : GameTest
         return ball != Board.Balls[2].transform.localPosition;
     }
 
-    // Job 3: the input button turns the bridge to the next active platform; taps during a turn and outside play
+    // The input button turns the bridge to the next active platform; taps during a turn and outside play
     // are ignored.
     [Fact]
     public void InputButton_TurnsTheBridge()
@@ -34,7 +34,7 @@ public class GameplayTests : GameTest
         Assert.True(BridgeOn(2));
     }
 
-    // Job 4: passes fill the progress, the third ball comes in at ThirdBallAt with time sped up, and the last pass
+    // Passes fill the progress, the third ball comes in at ThirdBallAt with time sped up, and the last pass
     // completes the level: level + 1, score and high score, black hole drop, rebuilt board, next level playing.
     [Fact]
     public void Passes_BringBallsAndCompleteTheLevel()
@@ -66,7 +66,7 @@ public class GameplayTests : GameTest
         Assert.True(Game.IsPlaying && BallsMove());
     }
 
-    // Job 5: a ball at the centre with the bridge turned away explodes and the balls stop; with no reward video the
+    // A ball at the centre with the bridge turned away explodes and the balls stop; with no reward video the
     // attempt ends: attempts counted and the level restarts.
     [Fact]
     public void BallOverTheFloor_ExplodesAndEndsTheAttempt()
@@ -86,7 +86,7 @@ public class GameplayTests : GameTest
         Assert.False(Board.Balls[0].ExplodingObject.IsExploded);
     }
 
-    // Job 6: with a video ready the continue screen opens and pauses play, out of reach of the pause button; the
+    // With a video ready the continue screen opens and pauses play, out of reach of the pause button; the
     // video button shows the reward and the game continues from the nearest ball, the continue counted.
     [Fact]
     public void ContinueScreen_VideoContinuesFromTheNearestBall()
@@ -115,7 +115,7 @@ public class GameplayTests : GameTest
         Assert.Equal(0, Data.SessionAttempts);
     }
 
-    // Job 6: declining, or letting the countdown run out, ends the attempt and restarts; Escape leaves the offer up.
+    // Declining, or letting the countdown run out, ends the attempt and restarts; Escape leaves the offer up.
     [Fact]
     public void ContinueScreen_DeclineOrCountdownEndsTheAttempt()
     {
@@ -150,7 +150,7 @@ public class GameplayTests : GameTest
         Assert.Equal(eGameState.Idle, Game.GameState);
     }
 
-    // Job 6: with ContinueScreenName set to Screen_Continue2 that screen makes the offer; after one declined by its
+    // With ContinueScreenName set to Screen_Continue2 that screen makes the offer; after one declined by its
     // close button, the next starts with a full bar, and a continue through its video button holds.
     [Fact]
     public void ContinueScreen2_VideoContinuesForGood()
@@ -180,7 +180,7 @@ public class GameplayTests : GameTest
         Assert.False(IsShown(Screen<Screen_Continue3>()));
     }
 
-    // Job 7: a diamond every TimeBetweenDiamondSpawn s; a ball picking it up hides it, plays particles and sound, saves
+    // A diamond every TimeBetweenDiamondSpawn s; a ball picking it up hides it, plays particles and sound, saves
     // one more diamond and shows it; a ball through the hidden diamond counts nothing.
     [Fact]
     public void Diamond_CountsOnlyWhileVisible()
@@ -201,7 +201,7 @@ public class GameplayTests : GameTest
         Assert.Equal("1", Text("Diamond Text"));
     }
 
-    // Job 8: the pause button opens the pause screen and stops balls and time; closing resumes.
+    // The pause button opens the pause screen and stops balls and time; closing resumes.
     [Fact]
     public void PauseButton_PausesAndCloseResumes()
     {
@@ -223,7 +223,7 @@ public class GameplayTests : GameTest
         Assert.True(BallsMove());
     }
 
-    // Job 8: on the pause screen the sound button flips music, SFX and its icon, star and store buttons open store
+    // On the pause screen the sound button flips music, SFX and its icon, star and store buttons open store
     // pages, and restart reloads the main scene.
     [Fact]
     public void PauseScreen_Buttons()
@@ -254,7 +254,7 @@ public class GameplayTests : GameTest
         Assert.True(IsShown(Screen<Screen_Welcome>()));
     }
 
-    // Job 12: key R restarts the level in play; it is ignored while no game is in progress (the level-complete drop).
+    // Key R restarts the level in play; it is ignored while no game is in progress (the level-complete drop).
     [Fact]
     public void KeyR_RestartsInPlayOnly()
     {
@@ -274,7 +274,7 @@ public class GameplayTests : GameTest
         Assert.True(IsShown(Screen<Screen_Welcome>()));
     }
 
-    // Job 12: Mediator.Instance.RestartLevel() reloads the main scene; MediatorProject reloads scene 0, unfrozen
+    // Mediator.Instance.RestartLevel() reloads the main scene; MediatorProject reloads scene 0, unfrozen
     // when called from the pause screen.
     [Fact]
     public void Mediators_ReloadTheScenes()
@@ -299,7 +299,7 @@ public class GameplayTests : GameTest
         Assert.True(IsShown(Screen<Screen_Welcome>()));
     }
 
-    // Job 21: SelectLevel, SetLevel and GetLevel keep the current level in storage; a Level names its data after its
+    // SelectLevel, SetLevel and GetLevel keep the current level in storage; a Level names its data after its
     // object.
     [Fact]
     public void LevelManager_SelectsSetsAndGetsLevels()

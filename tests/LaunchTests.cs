@@ -4,7 +4,7 @@ using Xunit;
 
 public class LaunchTests : GameTest
 {
-    // Job 1: launch loads storage, the main scene, registers the refs and wakes the core loop.
+    // Launch loads storage, the main scene, registers the refs and wakes the core loop.
     [Fact]
     public void Launch_ShowsWelcomeAndLevelOne()
     {
@@ -20,7 +20,7 @@ public class LaunchTests : GameTest
         Assert.Equal("3", Text("Passthroughs"));
     }
 
-    // Job 2: the play button starts the level: state Playing, balls rolling, diamond timer, platform swing.
+    // The play button starts the level: state Playing, balls rolling, diamond timer, platform swing.
     [Fact]
     public void PlayButton_StartsTheLevel()
     {

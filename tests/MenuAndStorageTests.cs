@@ -1,5 +1,4 @@
-// One test a job for the menus, gift, notifications, storage, sound, in-app purchase helper and editor settings
-// (jobs 9, 10, 11, 13, 14, 15, 22, 24, 26 of jobs.md).
+// The menus, gift, notifications, storage, sound, in-app purchase helper and editor settings.
 using System;
 using System.IO;
 using System.Linq;
@@ -11,7 +10,7 @@ using Xunit;
 
 public class MenuAndStorageTests : GameTest
 {
-    // Job 9: the three settings toggles flip music, SFX and vibration, their icons follow (also for a change made while
+    // The three settings toggles flip music, SFX and vibration, their icons follow (also for a change made while
     // the screen was closed), and the flags are saved.
     [Fact]
     public void SettingsToggles_FlipShowAndSaveTheFlags()
@@ -47,7 +46,7 @@ public class MenuAndStorageTests : GameTest
         Assert.False(Data.IsVibrationOn);
     }
 
-    // Job 10: on the about screen the website button opens the website link, the three store buttons the three
+    // On the about screen the website button opens the website link, the three store buttons the three
     // cross-promotion entries.
     [Fact]
     public void AboutButtons_OpenWebsiteAndStoreEntries()
@@ -65,7 +64,7 @@ public class MenuAndStorageTests : GameTest
         Assert.Equal(new[] { 1, 2, 3 }.Select(i => "market://details?id=com.example.game" + i), Application.OpenedURLs.Skip(1).OrderBy(url => url));
     }
 
-    // Job 11: the quit button asks "Do you want to quit?" and No closes it; in play Escape asks too (pausing), Escape
+    // The quit button asks "Do you want to quit?" and No closes it; in play Escape asks too (pausing), Escape
     // again closes it (resuming), and Yes quits.
     [Fact]
     public void QuitDialogAndEscape_AskPauseResumeAndQuit()
@@ -98,7 +97,7 @@ public class MenuAndStorageTests : GameTest
         Assert.True(EngineHost.HasQuit);
     }
 
-    // Job 13: a due gift shows CLAIM! with its glow, also after the main scene reloads; claiming it (tutorial
+    // A due gift shows CLAIM! with its glow, also after the main scene reloads; claiming it (tutorial
     // finished) restarts the countdown and schedules the three reminders.
     [Fact]
     public void Gift_ClaimRestartsCountdownAndSchedulesReminders()
@@ -120,7 +119,7 @@ public class MenuAndStorageTests : GameTest
         Assert.Equal(new[] { 60.25, 780.25, 2940.25 }, NotificationManager.Pending.Select(n => n.Delay.TotalMinutes));
     }
 
-    // Job 14: Schedule returns an id, Cancel removes one, CancelAll the rest; a disabled manager returns -1 and
+    // Schedule returns an id, Cancel removes one, CancelAll the rest; a disabled manager returns -1 and
     // schedules nothing.
     [Fact]
     public void Notifications_ScheduleCancelAndDisabled()
@@ -145,7 +144,7 @@ public class MenuAndStorageTests : GameTest
         Assert.Empty(NotificationManager.Pending);
     }
 
-    // Job 15: going to the background writes SavedGame.es3, the next launch reads it back; ClearData deletes it.
+    // Going to the background writes SavedGame.es3, the next launch reads it back; ClearData deletes it.
     [Fact]
     public void Storage_SavedOnPauseLoadedOnLaunchClearedByClearData()
     {
@@ -166,7 +165,7 @@ public class MenuAndStorageTests : GameTest
         Assert.Equal(1, Data.GameLaunch);
     }
 
-    // Job 22: PlaySFX plays the clip at the volume; PlayNote plays its note at 0.4, wrapping around the notes.
+    // PlaySFX plays the clip at the volume; PlayNote plays its note at 0.4, wrapping around the notes.
     [Fact]
     public void Sound_PlaysClipAtVolumeAndWrapsNotes()
     {
@@ -183,7 +182,7 @@ public class MenuAndStorageTests : GameTest
         Assert.Equal(0.4f, source.LastVolume);
     }
 
-    // Job 24: an iAPHelper button tells the iAPManager whether its purchase is a restore.
+    // An iAPHelper button tells the iAPManager whether its purchase is a restore.
     [Fact]
     public void PurchaseHelperButton_TellsWhetherRestore()
     {
@@ -201,7 +200,7 @@ public class MenuAndStorageTests : GameTest
         Assert.False(Global.InAppPurchase.IsRestore);
     }
 
-    // Job 26: the Ads Mediation section's Set button writes the AdMob app id into the Android manifest, Fetch reads
+    // The Ads Mediation section's Set button writes the AdMob app id into the Android manifest, Fetch reads
     // it back, and the other entry is left alone.
     [Fact]
     public void EditorSettings_AdMobIdSetOnManifestAndFetchedBack()

@@ -1,4 +1,4 @@
-// The rules the menu, storage, gift and sound jobs rest on: the open screens and Escape, the message box's buttons and
+// The rules the menus, storage, gift and sound rest on: the open screens and Escape, the message box's buttons and
 // queue, the storage change notice, the gift countdown, the SFX mute and the life cycle lists.
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,7 @@ public class MenuRulesTests : GameTest
 {
     private static MessageBox Box => Global.Menu.MenuScreensRefs.MessageBox;
 
-    // Job 11 (MenuManagerBase): Escape closes the screen opened last, then the one before; a screen hidden by a core
+    // MenuManagerBase: Escape closes the screen opened last, then the one before; a screen hidden by a core
     // loop reset no longer counts as open, so Escape asks whether to quit, and the box hidden by a reset opens again.
     [Fact]
     public void Escape_ClosesLastOpenedScreen_ForgetsScreensHiddenByReset()
@@ -55,7 +55,7 @@ public class MenuRulesTests : GameTest
         Assert.True(IsShown(Box));
     }
 
-    // Job 11 (MessageBox): only active buttons show; a non-closing button runs its callback and leaves the box open;
+    // MessageBox: only active buttons show; a non-closing button runs its callback and leaves the box open;
     // a closing one runs its callback, then closes, and a message opened meanwhile shows next.
     [Fact]
     public void MessageBox_ClosingAndNonClosingButtons()
@@ -88,7 +88,7 @@ public class MenuRulesTests : GameTest
         Assert.False(IsShown(Box));
     }
 
-    // Job 26 (MessageBox debug buttons): the debug size and position reach the box, and Reset brings it back to scale 1
+    // MessageBox debug buttons: the debug size and position reach the box, and Reset brings it back to scale 1
     // at (0, 0).
     [Fact]
     public void MessageBox_DebugSizeAndPositionReset()
@@ -105,7 +105,7 @@ public class MenuRulesTests : GameTest
         Assert.Equal(Vector3.zero, Box.Screen.localPosition);
     }
 
-    // Job 15 (storage notice): IStorageEvents listeners are told once, two frames after the last change (changes in
+    // Storage notice: IStorageEvents listeners are told once, two frames after the last change (changes in
     // between restart the wait), and not on idle frames; also for the data put in by the Load button.
     [Fact]
     public void StorageNotice_OnceTwoFramesAfterLastChange()
@@ -131,7 +131,7 @@ public class MenuRulesTests : GameTest
         Assert.Equal(2, listener.Received.Count);
     }
 
-    // Job 13 (gift): the countdown shows mm:ss and the fill of the time passed; at zero CLAIM! with the glow; a claim
+    // Gift: the countdown shows mm:ss and the fill of the time passed; at zero CLAIM! with the glow; a claim
     // is refused while counting down and without the tutorial finished.
     [Fact]
     public void Gift_CountdownClaimAtZeroAndRefusedClaims()
@@ -161,7 +161,7 @@ public class MenuRulesTests : GameTest
         Assert.Empty(NotificationManager.Pending);
     }
 
-    // Job 9 (SFX mute): PlaySFX is silent while SFX is muted and plays again once unmuted.
+    // SFX mute: PlaySFX is silent while SFX is muted and plays again once unmuted.
     [Fact]
     public void PlaySFX_SilentWhileMuted()
     {
@@ -177,7 +177,7 @@ public class MenuRulesTests : GameTest
         Assert.Equal(1, source.PlayCount);
     }
 
-    // Life cycle (all jobs): lowest execution order first, equal orders in the order added, no duplicates or nulls; a
+    // Life cycle: lowest execution order first, equal orders in the order added, no duplicates or nulls; a
     // broadcast skips the raiser's type and a listener removed before its turn.
     [Fact]
     public void LifeCycleList_OrderedStableUniqueAndSkipsRaiser()

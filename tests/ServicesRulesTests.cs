@@ -1,4 +1,4 @@
-// The rules behind jobs 16-20 of jobs.md: remote setting fallbacks, the timeout against a server update, the ads
+// The rules behind the services: remote setting fallbacks, the timeout against a server update, the ads
 // gating, the event buttons and the gesture timing.
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +27,7 @@ public class ServicesRulesTests : GameTest
     private static Dictionary<string, object> Values(params object[] i_KeyValues) =>
         Enumerable.Range(0, i_KeyValues.Length / 2).ToDictionary(i => (string)i_KeyValues[2 * i], i => i_KeyValues[2 * i + 1]);
 
-    // Job 16: remote values only after a server update; missing keys and non-server completions give the defaults;
+    // Remote values only after a server update; missing keys and non-server completions give the defaults;
     // Firebase values over local defaults, refreshed in test mode, cached in production mode.
     [Fact]
     public void RemoteSettings_Fallbacks()
@@ -65,7 +65,7 @@ public class ServicesRulesTests : GameTest
         Assert.Equal(updates + 1, m_Recorder.Firebase.Count);
     }
 
-    // Job 16: a server completion before the timeout cancels it; a non-server one cancels it and reports nothing;
+    // A server completion before the timeout cancels it; a non-server one cancels it and reports nothing;
     // IsAmazingEnabled quits once the listeners are told.
     [Fact]
     public void RemoteSettings_TimeoutAgainstServerUpdate()
@@ -93,7 +93,7 @@ public class ServicesRulesTests : GameTest
         Assert.StartsWith("Timeout", m_Recorder.Log.Single());
     }
 
-    // Job 17: the ads are off only when both the Firebase and the game flag turn them off; off, a reward video
+    // The ads are off only when both the Firebase and the game flag turn them off; off, a reward video
     // request still calls back with "None".
     [Fact]
     public void Ads_MediationNeedsBothFlagsOff()
@@ -115,7 +115,7 @@ public class ServicesRulesTests : GameTest
         Assert.Equal(0, HZIncentivizedAd.ShowCount);
     }
 
-    // Job 17: the banner needs IsBannerEnabled and no RemoveAds.
+    // The banner needs IsBannerEnabled and no RemoveAds.
     [Fact]
     public void Ads_BannerNeedsFlagAndNoRemoveAds()
     {
@@ -130,7 +130,7 @@ public class ServicesRulesTests : GameTest
         Assert.False(HZBannerAd.IsVisible);
     }
 
-    // Job 17: an interstitial needs IsInterstitialEnabled, a loaded ad and no RemoveAds.
+    // An interstitial needs IsInterstitialEnabled, a loaded ad and no RemoveAds.
     [Fact]
     public void Ads_InterstitialGating()
     {
@@ -152,7 +152,7 @@ public class ServicesRulesTests : GameTest
         Assert.Equal(1, HZInterstitialAd.ShowCount);
     }
 
-    // Job 17: set to show on launch, the first interstitial available shows by itself.
+    // Set to show on launch, the first interstitial available shows by itself.
     [Fact]
     public void Ads_InterstitialOnLaunch()
     {
@@ -160,7 +160,7 @@ public class ServicesRulesTests : GameTest
         Assert.Equal(1, HZInterstitialAd.ShowCount);
     }
 
-    // Job 17: reward video from Heyzap first, then Unity Ads; none ready is logged as no-fill; RemoveAds shows none;
+    // Reward video from Heyzap first, then Unity Ads; none ready is logged as no-fill; RemoveAds shows none;
     // in the editor it is simulated: start, success, end at once.
     [Fact]
     public void Ads_RewardVideoOrderNoFillAndEditor()
@@ -190,7 +190,7 @@ public class ServicesRulesTests : GameTest
         Assert.Equal("RewardVideo EditorAds True", m_Recorder.Log.Last());
     }
 
-    // Job 18: the debug panel stays hidden when remote settings do not allow it, outside the editor.
+    // The debug panel stays hidden when remote settings do not allow it, outside the editor.
     [Fact]
     public void AdsDebug_NotAllowedStaysHidden_EditorShows()
     {
@@ -206,7 +206,7 @@ public class ServicesRulesTests : GameTest
         Assert.True(Global.Ads.DebugButtons.activeSelf);
     }
 
-    // Job 19: the ads events button tells the ads listeners (default arguments); the core loop buttons wake and reset
+    // The ads events button tells the ads listeners (default arguments); the core loop buttons wake and reset
     // the core loop; an unknown FunctionName binds nothing.
     [Fact]
     public void EventButtons_AdsCoreLoopAndUnknownName()
@@ -231,7 +231,7 @@ public class ServicesRulesTests : GameTest
         Assert.Contains("ButtonBehaviour not set on GameObject: Event Button", log.ToString());
     }
 
-    // Job 20: two quick releases make a double click and no click; a hold on the second down runs out the click
+    // Two quick releases make a double click and no click; a hold on the second down runs out the click
     // window at its own pace and, held on, makes one press and no click, and a tap after it clicks again; a move
     // while held drags by the frame's movement, and keeping still after it makes one press; inactive input ignores
     // all.

@@ -1,4 +1,4 @@
-// Jobs 16-20, 23, 25, 27-29 of jobs.md: remote settings, ads, ads debug, event buttons, gestures and keys,
+// The services: remote settings, ads, ads debug, event buttons, gestures and keys,
 // analytics, web text, the IronSource wrapper, the serialized dictionary and the analytics key/value.
 using System;
 using System.Collections.Generic;
@@ -67,7 +67,7 @@ public class ServicesTests : GameTest
         return go;
     }
 
-    // Job 16: the timeout reports the defaults; a later server completion reports 2 s after it, its values over the
+    // The timeout reports the defaults; a later server completion reports 2 s after it, its values over the
     // defaults; Firebase's fetched values come on the main thread.
     [Fact]
     public void RemoteSettings_TimeoutServerUpdateAndFirebaseFetch()
@@ -96,7 +96,7 @@ public class ServicesTests : GameTest
         Assert.All(recorder.Firebase, update => Assert.Equal("True continues 2 main True", update));
     }
 
-    // Job 17: a settings update starts the mediation once; the enabled banner shows; RemoveAds hides it and tells
+    // A settings update starts the mediation once; the enabled banner shows; RemoveAds hides it and tells
     // the banner listeners.
     [Fact]
     public void Ads_StartOnSettingsUpdate_BannerAndRemoveAds()
@@ -124,7 +124,7 @@ public class ServicesTests : GameTest
         Assert.False(told);
     }
 
-    // Job 18: five taps on the hidden counter show the debug panel when allowed; its buttons reach the ads manager.
+    // Five taps on the hidden counter show the debug panel when allowed; its buttons reach the ads manager.
     [Fact]
     public void AdsDebug_FiveTapsShowPanel_ButtonsReachAds()
     {
@@ -154,7 +154,7 @@ public class ServicesTests : GameTest
         Assert.Null(Global.Ads.GetComponent<Fps>());
     }
 
-    // Job 19: an event button calls the interface method named by its FunctionName through the managers.
+    // An event button calls the interface method named by its FunctionName through the managers.
     [Fact]
     public void EventButton_ClickInvokesNamedMethod()
     {
@@ -170,7 +170,7 @@ public class ServicesTests : GameTest
         Assert.NotEqual(ball, Board.Balls[2].transform.position);
     }
 
-    // Job 20: raw downs and ups become a click; keyboard calls reach the listeners.
+    // Raw downs and ups become a click; keyboard calls reach the listeners.
     [Fact]
     public void Gestures_DownUpMakeClick_KeysReachListeners()
     {
@@ -192,7 +192,7 @@ public class ServicesTests : GameTest
         Assert.Equal(new[] { "KeyDown Space", "KeyHold Space", "KeyUp Space" }, recorder.Log);
     }
 
-    // Job 23: LogEvent and LogEventCritical reach the analytics stand-in.
+    // LogEvent and LogEventCritical reach the analytics stand-in.
     [Fact]
     public void Analytics_EventsReachTracker()
     {
@@ -202,7 +202,7 @@ public class ServicesTests : GameTest
         Assert.Equal(new[] { "Level/Start/1/0", "Critical/Crash/Boom/0" }, Hits.Skip(Hits.Count - 2));
     }
 
-    // Job 25: offline, the request for the web text fails: the error is logged and the callback is not called.
+    // Offline, the request for the web text fails: the error is logged and the callback is not called.
     [Fact]
     public void WebText_NetworkErrorIsLogged_CallbackNotCalled()
     {
@@ -219,7 +219,7 @@ public class ServicesTests : GameTest
         Assert.Null(text);
     }
 
-    // Job 27: the IronSource wrapper's requests reach the SDK stand-in; shows happen only when an ad is ready.
+    // The IronSource wrapper's requests reach the SDK stand-in; shows happen only when an ad is ready.
     [Fact]
     public void IronSource_RequestsReachSdk_ShowOnlyWhenReady()
     {
@@ -241,7 +241,7 @@ public class ServicesTests : GameTest
         Assert.True(IronSource.Agent.BannerVisible);
     }
 
-    // Job 28: the pool dictionaries keep their entries through serialize / deserialize (stale entries dropped).
+    // The pool dictionaries keep their entries through serialize / deserialize (stale entries dropped).
     [Fact]
     public void SerializedDictionary_RoundTrip()
     {
@@ -259,7 +259,7 @@ public class ServicesTests : GameTest
         Assert.Same(pool, loaded[ePoolType.None]);
     }
 
-    // Job 29: after each set exactly one typed value is flagged, the others cleared.
+    // After each set exactly one typed value is flagged, the others cleared.
     [Fact]
     public void Kv_OneTypedValueAfterEachSet()
     {
